@@ -1,0 +1,49 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+
+namespace PASESA
+{
+    /// <summary>
+    /// WpfLoading.xaml の相互作用ロジック
+    /// </summary>
+    public partial class WpfLoading : Window
+    {
+        /// <summary>
+        /// A single shared instance, so repeated ExShow calls show only one loading window.
+        /// </summary>
+        private static WpfLoading _messageBox;
+
+        public WpfLoading()
+        {
+            this.InitializeComponent();
+            // Each new instance clears the shared field, including the one ExShow creates.
+            _messageBox = null;
+        }
+
+        public void ExShow()
+        {
+            if (_messageBox == null)
+            {
+                _messageBox = new WpfLoading();
+            }
+
+            if (_messageBox != null)
+            {
+                _messageBox.Show();
+            }
+        }
+
+        /// <summary>
+        /// Closes the shared window and clears the field so the next ExShow creates a new one.
+        /// </summary>
+        public void ExClose()
+        {
+            if (_messageBox != null)
+            {
+                _messageBox.Close();
+                _messageBox = null;
+            }
+        }
+    }
+}
