@@ -12,6 +12,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.TextFormatting;
 using ExtensionMethods;
+using SYLADEX;
 
 namespace PASESA
 {

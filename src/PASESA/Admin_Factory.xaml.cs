@@ -23,6 +23,7 @@ using TextBox = System.Windows.Controls.TextBox;
 using Control = System.Windows.Controls.Control;
 using Button = System.Windows.Controls.Button;
 using System.Runtime.InteropServices;
+using SYLADEX;
 
 namespace PASESA
 {
@@ -284,7 +285,7 @@ namespace PASESA
                     {
                         this.groupPageList.rootSelectCurrViewData.OriginalPasswordText = this.SERIAL_TEXTBOX.Text;
                     }
-                    if (SettingLoader.SettingLoader_DeviceSetting.Save("<SETTINGS_PASSWORD_CODE>", "DeviceSetting.xml", this.groupPageList.rootSelectCurrViewData.curr_DeviceSetting) == true)
+                    if (SettingLoader.SettingLoader_DeviceSetting.Save(SettingLoader.SettingLoader_Base.CAKEY, "DeviceSetting.xml", this.groupPageList.rootSelectCurrViewData.curr_DeviceSetting) == true)
                     {
                         string errStr = string.Format("次回起動時も上記の設定で反映されます。");
                         WpfMessageBox.Show("確認", errStr, MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Data;
+using SYLADEX;
 
 namespace PASESA
 {
@@ -139,7 +140,7 @@ namespace PASESA
                     {
                         this.groupPageList.rootSelectCurrViewData.LoginPasswordText = this.PASS_TEXTBOX2.Text;
                     }
-                    if (SettingLoader.SettingLoader_DeviceSetting.Save("<SETTINGS_PASSWORD_CODE>", "DeviceSetting.bin", this.groupPageList.rootSelectCurrViewData.curr_DeviceSetting) == true)
+                    if (SettingLoader.SettingLoader_DeviceSetting.Save(SettingLoader.SettingLoader_Base.CAKEY, "DeviceSetting.bin", this.groupPageList.rootSelectCurrViewData.curr_DeviceSetting) == true)
                     {
                         string errStr = string.Format("上記の設定で反映されます。アプリケーションを終了します。");
                         string Operator = "確認";

@@ -40,6 +40,8 @@ namespace PASESA
 
         private void Application_Startup(object sender, StartupEventArgs e)
         {
+            // 画像の出力先はカレントディレクトリ
+            System.IO.Directory.SetCurrentDirectory(Support.CreateDir());
         }
         
         private void Application_Exit(object sender, ExitEventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Media.TextFormatting;
 
 namespace PASESA
@@ -155,6 +156,7 @@ namespace PASESA
 
     }
 
+    [Serializable]
     public class CPil
     {
         public uint Timestamp;
@@ -166,5 +168,52 @@ namespace PASESA
             Cpp = 0;
             CPbase = 0;
         }
+    }
+
+    /// <summary>
+    /// 1回の測定結果（測定値と脈波）
+    /// </summary>
+    [Serializable]
+    public class AVE_2000PLUS_Data
+    {
+        public PasesaMeasurementData StandardData;
+        public List<CPil> gPILs;
+        public List<CPil> gdPLs;
+        public List<CPil> g2PIL;
+
+        /// <summary>
+        /// 装置から受信した測定をIDに紐付けて取り込む（測定日時は受信時のPC時刻）
+        /// </summary>
+        public bool ConvertRaw(RawData src, ID_Data srcID)
+        {
+            if ((src == null) || (srcID == null))
+            {
+                return false;
+            }
+            StandardData = new PasesaMeasurementData();
+            StandardData.Set(srcID.ServerPrimaryKey, srcID.AssignedServerNo, srcID.UserPrimaryKey, src.ModelType,
+                src.SystolicBloodPressure, src.DiastolicPressure, src.Pulse, src.Avi, src.Api,
+                PasesaMeasurementData.ConvertDateTimeToTotalSeconds(System.DateTime.Now));
+            gPILs = new List<CPil>(src.gPILs);
+            gdPLs = new List<CPil>(src.gdPLs);
+            g2PIL = new List<CPil>(src.g2PIL);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// 装置から受信した1回分の測定（Mの行の値とWの行の脈波）
+    /// </summary>
+    public class RawData
+    {
+        public UInt16 ModelType;
+        public UInt16 SystolicBloodPressure;
+        public UInt16 DiastolicPressure;
+        public UInt16 Pulse;
+        public UInt16 Avi;
+        public UInt16 Api;
+        public List<CPil> gPILs = new List<CPil>();
+        public List<CPil> gdPLs = new List<CPil>();
+        public List<CPil> g2PIL = new List<CPil>();
     }
 }

@@ -10,7 +10,6 @@ using System.Xml.Linq;
 using System.Drawing.Imaging;
 using General;
 using PrinterInfo;
-using Support;
 using PdfSharp.Pdf;
 using PdfSharp.Drawing;
 
@@ -299,13 +298,13 @@ namespace PASESA
 
                         g.Dispose();
 
-                        Rectangle rtDest = new Rectangle(0, 0, width, height);
-                        Rectangle rtSrc = new Rectangle(0, 0,
+                        XRect rtDest = new XRect(0, 0, width, height);
+                        XRect rtSrc = new XRect(0, 0,
                                                         (int)page.Width.Point,
                                                         (int)page.Height.Point);
                         // The whole 992 × 1403 bitmap is scaled into a rectangle of the page's
                         // width and height in points.
-                        xg.DrawImage(bitmap, rtSrc, rtDest, XGraphicsUnit.Point);
+                        xg.DrawImage(cPrintOutMgr.ToXImage(bitmap), rtSrc, rtDest, XGraphicsUnit.Point);
                         bitmap.Dispose();
                     }
                     // The directory string is joined to the file name without a separator, so it

@@ -24,6 +24,9 @@ namespace PASESA
         //! 文字サイズの比率
         private double ratioFont;
 
+        //! 線幅の比率
+        private double ratioLineWidth = 1.0;
+
         const float baseFontSize = 17.5f;
 
         //! グラフ用の高さ行数範囲
@@ -86,6 +89,10 @@ namespace PASESA
         public double RatioHeight { get => ratioHeight; set => ratioHeight = value; }
 
         public double RatioWidth { get => ratioWidth; set => ratioWidth = value; }
+
+        public double RatioLineWidth { get => ratioLineWidth; set => ratioLineWidth = value; }
+
+        public bool Report { get => isReport; }
 
         public double RatioFont
         {
@@ -771,7 +778,7 @@ namespace PASESA
                     float strokeWidth = penWave.Width;
                     // The pen width is changed for a moment to scale with the font and is put back
                     // after, because the pen is shared with other drawings.
-                    penWave.Width = 1.75f * (float)RatioFont;
+                    penWave.Width = 1.75f * (float)(RatioFont * RatioLineWidth);
                     if (resultGraph.PointWave.Length != 0)
                     {
                         graphics.DrawLines(penWave, resultGraph.PointWave);
@@ -788,7 +795,7 @@ namespace PASESA
         private void DrawSimpleBars(Graphics graphics)
         {
             float strokeWidth = penWave.Width;
-            penWave.Width = 1.75f * (float)RatioFont;
+            penWave.Width = 1.75f * (float)(RatioFont * RatioLineWidth);
             PointF data;
             data = new PointF
             {

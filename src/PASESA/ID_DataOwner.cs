@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
 namespace PASESA
 {
     public class ID_DataOwner
@@ -84,4 +88,293 @@ namespace PASESA
         }
     }
 
+    public class ID_Data
+    {
+        /// <summary>
+        /// 上位32bitがサーバー番号、下位32bitがユーザーキー（ゲストは0）
+        /// </summary>
+        public UInt64 ServerPrimaryKey { get; set; }
+        public uint AssignedServerNo { get; set; }
+        public uint UserPrimaryKey { get; set; }
+        public ushort Sex { get; set; }//1:男,2:女,9:指定なし
+        public string Birthday { get; set; }//yyyyMMdd
+        public string UserName { get; set; }
+        public UInt64 OpIdentifiNo { get; set; }//識別番号
+        public string OpIdentifiLabel { get; set; }//識別ラベル
+        public UInt16 Status { get; set; }//1:登録済み,2:削除済み
+
+        public ID_Data()
+        {
+            Birthday = "";
+            UserName = "";
+            OpIdentifiLabel = "";
+        }
+
+        [XmlIgnore]
+        public string GetID
+        {
+            get { return AssignedServerNo.ToString("X8") + "-" + UserPrimaryKey.ToString("X8"); }
+        }
+
+        [XmlIgnore]
+        public string GetSex
+        {
+            get
+            {
+                if (Sex == 1)
+                {
+                    return "男";
+                }
+                if (Sex == 2)
+                {
+                    return "女";
+                }
+                return "-";
+            }
+        }
+
+        [XmlIgnore]
+        public string GetBirthday
+        {
+            get
+            {
+                if (Birthday == null || Birthday.Length < 8)
+                {
+                    return "-";
+                }
+                return Birthday.Substring(0, 4) + "/" + Birthday.Substring(4, 2) + "/" + Birthday.Substring(6, 2);
+            }
+        }
+
+        /// <summary>
+        /// 満年齢（日付はyyyyMMdd、読めない場合は0）
+        /// </summary>
+        public static int GetAge(string srcToday, string srcBirthday)
+        {
+            int today;
+            int birthday;
+            if (!int.TryParse(srcToday, out today) || !int.TryParse(srcBirthday, out birthday))
+            {
+                return 0;
+            }
+            return (today - birthday) / 10000;
+        }
+    }
+
+    public class ID_Datas
+    {
+        public uint AssignedServerNo { get; set; }
+        public uint FirstUserPrimaryKey { get; set; }
+        public uint UserCount { get; set; }
+
+        public List<ID_Data> idData;
+
+        public String FilePath = "";
+
+        public void Init(uint srcAssignedServerNo, uint srcFirstUserPrimaryKey, uint srcUserCount)
+        {
+            idData = new List<ID_Data>();
+            AssignedServerNo = srcAssignedServerNo;
+            FirstUserPrimaryKey = srcFirstUserPrimaryKey;
+            UserCount = srcUserCount;
+            FilePath = String.Format("{0:X8}_{1:X8}.ID19V1BIN", AssignedServerNo, FirstUserPrimaryKey);
+        }
+
+        public void CloseList()
+        {
+            if (idData != null)
+            {
+                idData.Clear();
+                idData = null;
+            }
+        }
+
+        /// <summary>
+        /// 空いているユーザーキーで登録する（ブロックが一杯なら-2）
+        /// </summary>
+        public int AddUser(ushort sex, string birthday, string name, UInt64 no, string label)
+        {
+            if (idData == null || idData.Count >= UserCount)
+            {
+                return -2;
+            }
+            ID_Data data = new ID_Data();
+            data.AssignedServerNo = AssignedServerNo;
+            data.UserPrimaryKey = FirstUserPrimaryKey + (uint)idData.Count;
+            data.ServerPrimaryKey = ((UInt64)data.AssignedServerNo << 32) | data.UserPrimaryKey;
+            data.Sex = sex;
+            data.Birthday = birthday;
+            data.UserName = name;
+            data.OpIdentifiNo = no;
+            data.OpIdentifiLabel = label;
+            data.Status = 1;
+            idData.Add(data);
+            return 0;
+        }
+    }
+
+    public class ID_Collector
+    {
+        public List<ID_Datas> Datas;
+
+        public void Init()
+        {
+            Datas = new List<ID_Datas>();
+        }
+
+        public void CloseList()
+        {
+            if (Datas == null)
+            {
+                return;
+            }
+
+            Datas.Clear();
+            Datas = null;
+        }
+
+        public bool AddBlock(uint srcAssignedServerNo, uint srcFirstUserPrimaryKey, uint srcUserCount)
+        {
+            if (Datas == null)
+            {
+                Init();
+            }
+            foreach (ID_Datas src in Datas)
+            {
+                if (src.AssignedServerNo == srcAssignedServerNo && src.FirstUserPrimaryKey == srcFirstUserPrimaryKey)
+                {
+                    return false;
+                }
+            }
+            ID_Datas block = new ID_Datas();
+            block.Init(srcAssignedServerNo, srcFirstUserPrimaryKey, srcUserCount);
+            Datas.Add(block);
+            return true;
+        }
+
+        /// <summary>
+        /// 0:登録,-1:同じ名前・生年月日・性別が登録済み,-2:登録上限
+        /// </summary>
+        public int AddUser(ushort sex, string birthday, string name, UInt64 no, string label)
+        {
+            if (Datas == null)
+            {
+                return -2;
+            }
+            if (Find(sex, birthday, name) != null)
+            {
+                return -1;
+            }
+            foreach (ID_Datas src in Datas)
+            {
+                if (src.AddUser(sex, birthday, name, no, label) == 0)
+                {
+                    return 0;
+                }
+            }
+            return -2;
+        }
+
+        public int AddUserSave(ushort sex, string birthday, string name, UInt64 no, string label)
+        {
+            int ret = AddUser(sex, birthday, name, no, label);
+            if (ret == 0 && !Save_ID_Datas())
+            {
+                return -1;
+            }
+            return ret;
+        }
+
+        public bool EditSave(UInt64 srcServerPrimaryKey, ushort sex, string birthday, string name, UInt64 no, string label)
+        {
+            ID_Data data = Find(srcServerPrimaryKey);
+            if (data == null)
+            {
+                return false;
+            }
+            data.Sex = sex;
+            data.Birthday = birthday;
+            data.UserName = name;
+            data.OpIdentifiNo = no;
+            data.OpIdentifiLabel = label;
+            return Save_ID_Datas();
+        }
+
+        public bool DelSave(UInt64 srcServerPrimaryKey)
+        {
+            ID_Data data = Find(srcServerPrimaryKey);
+            if (data == null)
+            {
+                return false;
+            }
+            data.Status = 2;
+            return Save_ID_Datas();
+        }
+
+        private ID_Data Find(UInt64 srcServerPrimaryKey)
+        {
+            return Find(data => data.ServerPrimaryKey == srcServerPrimaryKey);
+        }
+
+        private ID_Data Find(ushort sex, string birthday, string name)
+        {
+            return Find(data => data.Sex == sex && data.Birthday == birthday && data.UserName == name);
+        }
+
+        /// <summary>
+        /// 登録済み（Status 1）の中から探す
+        /// </summary>
+        private ID_Data Find(Predicate<ID_Data> match)
+        {
+            if (Datas == null)
+            {
+                return null;
+            }
+            foreach (ID_Datas src in Datas)
+            {
+                if (src.idData == null)
+                {
+                    continue;
+                }
+                foreach (ID_Data data in src.idData)
+                {
+                    if (data.Status == 1 && match(data))
+                    {
+                        return data;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public bool Save_ID_Datas()
+        {
+            bool ret = true;
+            if (Datas == null)
+            {
+                return false;
+            }
+            foreach (ID_Datas src in Datas)
+            {
+                if (src.idData != null && !SettingLoader.SettingLoader_ID_Datas.Save(SettingLoader.SettingLoader_Base.CAKEY, src.FilePath, src))
+                {
+                    ret = false;
+                }
+            }
+            return ret;
+        }
+
+        public void Clear_ID_Datas_DataList()
+        {
+            if (Datas == null)
+            {
+                return;
+            }
+
+            foreach (ID_Datas src in Datas)
+            {
+                src.CloseList();
+            }
+        }
+    }
 }

@@ -14,6 +14,7 @@ using Microsoft.VisualBasic;
 using System.IO;
 using System.Management;
 using System.Windows.Threading;
+using SYLADEX;
 
 
 namespace PASESA
@@ -103,10 +104,7 @@ namespace PASESA
                         Blink = 0;
                     }
 
-                    if(Blink != 0)
-                    {
-                        Blink++;
-                    }
+                    Blink = (Blink + 1) % 6;
 
                 }
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using ExtensionMethods;
+using SYLADEX;
 
 namespace PASESA
 {
@@ -80,7 +80,7 @@ namespace PASESA
             //終了時保存
 
             DataCon.Clear_ID_Datas_DataList();
-            if (!SettingLoader.SettingLoader_Result_Collector.Save("YOUR_ENCRYPTION_KEY", Collector_filepath, DataCon))
+            if (!SettingLoader.SettingLoader_Result_Collector.Save(SettingLoader.SettingLoader_Base.CAKEY, Collector_filepath, DataCon))
             {
                 return;
             }
@@ -541,7 +541,7 @@ namespace PASESA
             {
                 try
                 {
-                    if (SettingLoader.SettingLoader_Result_Datas.Save("YOUR_ENCRYPTION_KEY", src.FilePath, src))
+                    if (SettingLoader.SettingLoader_Result_Datas.Save(SettingLoader.SettingLoader_Base.CAKEY, src.FilePath, src))
                     {
                         return true;
                     }

@@ -197,7 +197,7 @@ namespace PASESA
             CreateApiGraphImage(src);
             try
             {
-                string ReportDir = General.Support.CreateDir("Report");
+                string ReportDir = Support.CreateDir("Report");
 
                 using (PdfDocument document = new PdfDocument())
                 {
@@ -224,12 +224,12 @@ namespace PASESA
                         //PDFへ転写する時、 GDI+とPDFsharp/XGraphicsの描画エリアのスケールが異なる模様
                         //そもそも、dpiの処理系が違うように思える・・・
                         //その補正を行なう
-                        Rectangle src_wr = new Rectangle(0, 0, Width, Height);
+                        XRect src_wr = new XRect(0, 0, Width, Height);
                         // The target rectangle is the whole PDF page in points (A4 is about 595 x
                         // 842), so the bitmap is stretched to fill the page whatever its pixel
                         // size.
-                        Rectangle src_dr = new Rectangle(0, 0, (int)(page.Width), (int)(page.Height));
-                        gfx.DrawImage(bmp, src_dr, src_wr, XGraphicsUnit.Point);
+                        XRect src_dr = new XRect(0, 0, (int)(page.Width.Point), (int)(page.Height.Point));
+                        gfx.DrawImage(cPrintOutMgr.ToXImage(bmp), src_dr, src_wr, XGraphicsUnit.Point);
                         bmp.Dispose();
                     }
 

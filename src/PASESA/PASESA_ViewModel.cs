@@ -62,7 +62,7 @@ namespace PASESA
 			{
 				// When loading fails, defaults are created and written to the file at once.
 				curr_DeviceSetting = new DeviceSetting();
-				SettingLoader.SettingLoader_DeviceSetting.Save("YOUR_SETTING_KEY", "DeviceSetting.bin", curr_DeviceSetting);
+				SettingLoader.SettingLoader_DeviceSetting.Save(SettingLoader.SettingLoader_Base.CAKEY, "DeviceSetting.bin", curr_DeviceSetting);
 			}
 			// 測定データビュー
 			curr_DataView = new Result_DataView();

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using System.Threading;
 using System.Text.RegularExpressions;
+using SYLADEX;
 
 namespace PASESA
 {

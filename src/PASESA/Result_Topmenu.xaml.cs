@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.Text.RegularExpressions;
+using SYLADEX;
 
 namespace PASESA
 {

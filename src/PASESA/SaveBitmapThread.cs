@@ -97,11 +97,11 @@ namespace PASESA
                             using (var doc = new PdfSharp.Pdf.PdfDocument())
                             {
                                 var page = doc.AddPage();
-                                using (var img = PdfSharp.Drawing.XImage.FromGdiPlusImage(single.output_bmp))
+                                using (var img = cPrintOutMgr.ToXImage(single.output_bmp))
                                 {
                                     // page size in points (1/72 inch)
-                                    page.Width = img.PointWidth;
-                                    page.Height = img.PointHeight;
+                                    page.Width = PdfSharp.Drawing.XUnit.FromPoint(img.PointWidth);
+                                    page.Height = PdfSharp.Drawing.XUnit.FromPoint(img.PointHeight);
 
                                     // draw in page
                                     using (var gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(page))

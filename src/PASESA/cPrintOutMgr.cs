@@ -780,10 +780,10 @@ namespace PASESA {
             bool flgNoneTitle = true;
             float tPenW = (float)(0.2 * dif2.LogPixelH);
             if (1.0 > tPenW) tPenW = 1;
-            PdfSharp.Drawing.XPen thinPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Black), tPenW);
+            PdfSharp.Drawing.XPen thinPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Black.ToArgb()), tPenW);
             PdfSharp.Drawing.XStringFormat sf = new PdfSharp.Drawing.XStringFormat();
             float fontsize = (float)(4 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont f = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Regular, xPdfFontOptions);
+            PdfSharp.Drawing.XFont f = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
             int px;
             int py;
             int bw;
@@ -796,7 +796,7 @@ namespace PASESA {
             int cx;
             cx = px + bw / 2;
 
-            g.DrawRectangle(thinPen, new System.Drawing.Rectangle(px, py, bw, bh));
+            g.DrawRectangle(thinPen, new PdfSharp.Drawing.XRect(px, py, bw, bh));
 
             // 医療機関名、診療科名、主治医名
             int y = py + (int)(5 * dif2.LogPixelH);
@@ -807,23 +807,23 @@ namespace PASESA {
             if (this.PASESA_ViewModel.HospitalName.Length != 0)
             {
                 fontsize = (float)(4 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont fontB = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Bold, xPdfFontOptions);
+                PdfSharp.Drawing.XFont fontB = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Bold, xPdfFontOptions);
 
-                g.DrawString(this.PASESA_ViewModel.HospitalName, fontB, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString(this.PASESA_ViewModel.HospitalName, fontB, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             }
             if ((this.PASESA_ViewModel.DoctorName.Length != 0) || (this.PASESA_ViewModel.DepartmentName.Length != 0))
             {
                 flgNoneTitle = false;
                 fontsize = (float)(4 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont font = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Regular, xPdfFontOptions);
+                PdfSharp.Drawing.XFont font = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
 
                 str = string.Format("{0}{1}", this.PASESA_ViewModel.DepartmentName, this.PASESA_ViewModel.DoctorName);
                 y = py + (int)(13.5 * dif2.LogPixelH);
-                g.DrawString(str, font, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString(str, font, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             }
 
             y = GetTitleLinePos(py, flgNoneTitle, dif2.LogPixelH);
-            g.DrawLine(thinPen, new System.Drawing.Point(px, y), new System.Drawing.Point(px + bw, y));
+            g.DrawLine(thinPen, new PdfSharp.Drawing.XPoint(px, y), new PdfSharp.Drawing.XPoint(px + bw, y));
 
 
             //通常印刷		受診者用
@@ -848,16 +848,16 @@ namespace PASESA {
             {
                 str += "(医師用)";
             }
-            g.DrawString(str, f, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, f, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
             sf.Alignment = PdfSharp.Drawing.XStringAlignment.Far;
             x = px + bw - (int)(3 * dif2.LogPixelW);
-            g.DrawString(this.PASESA_ViewModel.RealTime, f, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(this.PASESA_ViewModel.RealTime, f, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
 
             tPenW = (float)(0.3 * dif2.LogPixelH);
             if (1.0 > tPenW) tPenW = 1;
-            PdfSharp.Drawing.XPen colorPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.FromArgb(0x41, 0x69, 0xe1)), tPenW);
+            PdfSharp.Drawing.XPen colorPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.FromArgb(0x41, 0x69, 0xe1).ToArgb()), tPenW);
 
             int lx;
             int lx2;
@@ -895,31 +895,31 @@ namespace PASESA {
             }
 
             fontsize = (float)(4 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont fontU = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Underline, xPdfFontOptions);
+            PdfSharp.Drawing.XFont fontU = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Underline, xPdfFontOptions);
 
             str = string.Format("氏名：{0}様", this.PASESA_ViewModel.GetUserName);
-            g.DrawString(str, fontU, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, fontU, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             y += font_inc_size;
 
             str = string.Format("識別番号：{0}", this.PASESA_ViewModel.GetNO);
-            g.DrawString(str, fontU, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, fontU, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             y += font_inc_size;
 
             str = string.Format("ID：{0}", this.PASESA_ViewModel.GetID);
-            g.DrawString(str, fontU, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, fontU, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             y += font_inc_size; ;
 
             // 年齢形式は"歳！"
             str = string.Format("年齢：{0}歳", this.PASESA_ViewModel.GetAgeString);
-            g.DrawString(str, fontU, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, fontU, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             y += font_inc_size; ;
 
             str = string.Format("性別：{0}性", this.PASESA_ViewModel.GetSex);
-            g.DrawString(str, fontU, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, fontU, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             y += font_inc_size; ;
 
             str = string.Format("測定日時：{0}", this.PASESA_ViewModel.InspectionTime);
-            g.DrawString(str, fontU, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, fontU, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
             int bx = x;
             int by = y + (int)(7 * dif2.LogPixelH);
@@ -973,36 +973,36 @@ namespace PASESA {
             sf.LineAlignment = PdfSharp.Drawing.XLineAlignment.Center;
             sf.Alignment = PdfSharp.Drawing.XStringAlignment.Center;
             fontsize = (float)(6 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont font2 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Regular, xPdfFontOptions);
-            g.DrawString(this.PASESA_ViewModel.SystolicBloodPressureString, font2, System.Drawing.Brushes.Black, Area[0, 0].X + vx, Area[0, 0].Y + vy, sf);
-            g.DrawString(this.PASESA_ViewModel.DiastolicPressureString, font2, System.Drawing.Brushes.Black, Area[1, 0].X + vx, Area[1, 0].Y + vy, sf);
-            g.DrawString(this.PASESA_ViewModel.PulseString, font2, System.Drawing.Brushes.Black, Area[0, 1].X + vx, Area[0, 1].Y + vy, sf);
-            g.DrawString(this.PASESA_ViewModel.VascularAgeString, font2, System.Drawing.Brushes.Black, Area[1, 1].X + vx, Area[1, 1].Y + vy, sf);
-            g.DrawString(this.PASESA_ViewModel.ApiString, font2, System.Drawing.Brushes.Black, Area[0, 2].X + vx, Area[0, 2].Y + vy, sf);
-            g.DrawString(this.PASESA_ViewModel.AviString, font2, System.Drawing.Brushes.Black, Area[1, 2].X + vx, Area[1, 2].Y + vy, sf);
+            PdfSharp.Drawing.XFont font2 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+            g.DrawString(this.PASESA_ViewModel.SystolicBloodPressureString, font2, PdfSharp.Drawing.XBrushes.Black, Area[0, 0].X + vx, Area[0, 0].Y + vy, sf);
+            g.DrawString(this.PASESA_ViewModel.DiastolicPressureString, font2, PdfSharp.Drawing.XBrushes.Black, Area[1, 0].X + vx, Area[1, 0].Y + vy, sf);
+            g.DrawString(this.PASESA_ViewModel.PulseString, font2, PdfSharp.Drawing.XBrushes.Black, Area[0, 1].X + vx, Area[0, 1].Y + vy, sf);
+            g.DrawString(this.PASESA_ViewModel.VascularAgeString, font2, PdfSharp.Drawing.XBrushes.Black, Area[1, 1].X + vx, Area[1, 1].Y + vy, sf);
+            g.DrawString(this.PASESA_ViewModel.ApiString, font2, PdfSharp.Drawing.XBrushes.Black, Area[0, 2].X + vx, Area[0, 2].Y + vy, sf);
+            g.DrawString(this.PASESA_ViewModel.AviString, font2, PdfSharp.Drawing.XBrushes.Black, Area[1, 2].X + vx, Area[1, 2].Y + vy, sf);
 
             vy = (int)(14 * dif2.LogPixelH);
             vx = (int)(8 * dif2.LogPixelW);
             sf.Alignment = PdfSharp.Drawing.XStringAlignment.Near;
             fontsize = (float)(4 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont font3 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Regular, xPdfFontOptions);
+            PdfSharp.Drawing.XFont font3 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
             str = string.Format("({0})  mmHg", this.PASESA_ViewModel.SystolicBloodPressurePrevString);
-            g.DrawString(str, font3, System.Drawing.Brushes.Black, Area[0, 0].X + vx, Area[0, 0].Y + vy, sf);
+            g.DrawString(str, font3, PdfSharp.Drawing.XBrushes.Black, Area[0, 0].X + vx, Area[0, 0].Y + vy, sf);
 
             str = string.Format("({0})  mmHg", PASESA_ViewModel.DiastolicPressurePrevString);
-            g.DrawString(str, font3, System.Drawing.Brushes.Black, Area[1, 0].X + vx, Area[1, 0].Y + vy, sf);
+            g.DrawString(str, font3, PdfSharp.Drawing.XBrushes.Black, Area[1, 0].X + vx, Area[1, 0].Y + vy, sf);
 
             str = string.Format("({0})  回/分", PASESA_ViewModel.PulsePrevString);
-            g.DrawString(str, font3, System.Drawing.Brushes.Black, Area[0, 1].X + vx, Area[0, 1].Y + vy, sf);
+            g.DrawString(str, font3, PdfSharp.Drawing.XBrushes.Black, Area[0, 1].X + vx, Area[0, 1].Y + vy, sf);
 
             str = string.Format("({0})  歳", PASESA_ViewModel.VascularAgePrevString);
-            g.DrawString(str, font3, System.Drawing.Brushes.Black, Area[1, 1].X + vx, Area[1, 1].Y + vy, sf);
+            g.DrawString(str, font3, PdfSharp.Drawing.XBrushes.Black, Area[1, 1].X + vx, Area[1, 1].Y + vy, sf);
 
             str = string.Format("({0})", PASESA_ViewModel.ApiPrevString);
-            g.DrawString(str, font3, System.Drawing.Brushes.Black, Area[0, 2].X + vx, Area[0, 2].Y + vy, sf);
+            g.DrawString(str, font3, PdfSharp.Drawing.XBrushes.Black, Area[0, 2].X + vx, Area[0, 2].Y + vy, sf);
 
             str = string.Format("({0})", PASESA_ViewModel.AviPrevString);
-            g.DrawString(str, font3, System.Drawing.Brushes.Black, Area[1, 2].X + vx, Area[1, 2].Y + vy, sf);
+            g.DrawString(str, font3, PdfSharp.Drawing.XBrushes.Black, Area[1, 2].X + vx, Area[1, 2].Y + vy, sf);
 
 
             //ラベルの表示
@@ -1040,14 +1040,14 @@ namespace PASESA {
             // font4 takes the size last stored in fontsize, which is 4 units from the
             // previous-value font. Moving code that changes fontsize above this line changes the
             // label size.
-            PdfSharp.Drawing.XFont font4 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Bold, xPdfFontOptions);
+            PdfSharp.Drawing.XFont font4 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Bold, xPdfFontOptions);
             for (int ix = 0; ix < 3; ix++)
             {
                 for (int iy = 0; iy < 2; iy++)
                 {
-                    PdfSharp.Drawing.XSolidBrush brush1 = new PdfSharp.Drawing.XSolidBrush(LabelColor[iy, ix]);
-                    PdfSharp.Drawing.XSolidBrush brush2 = new PdfSharp.Drawing.XSolidBrush(System.Drawing.Color.Black);
-                    System.Drawing.RectangleF rect = new System.Drawing.RectangleF(Area[iy, ix].X + vx, Area[iy, ix].Y + vy, lw, lh);
+                    PdfSharp.Drawing.XSolidBrush brush1 = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(LabelColor[iy, ix].ToArgb()));
+                    PdfSharp.Drawing.XSolidBrush brush2 = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Black.ToArgb()));
+                    PdfSharp.Drawing.XRect rect = new PdfSharp.Drawing.XRect(Area[iy, ix].X + vx, Area[iy, ix].Y + vy, lw, lh);
                     // With a brush and no pen, DrawRectangle fills the rectangle, matching
                     // FillRectangle in PrintOut.
                     g.DrawRectangle(brush1, rect);
@@ -1058,7 +1058,7 @@ namespace PASESA {
                     //医師用ではないとき
                     if (Kind == _Kind.Normal)
                     {
-                        PdfSharp.Drawing.XSolidBrush brush3 = new PdfSharp.Drawing.XSolidBrush(WaveColor[iy, ix]);
+                        PdfSharp.Drawing.XSolidBrush brush3 = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(WaveColor[iy, ix].ToArgb()));
                         g.DrawString(WaveMark[iy, ix], f, brush3, (double)(float)(Area[iy, ix].X + vx + 33 * dif2.LogPixelW),
                             (double)(float)(Area[iy, ix].Y + vy + 4 * dif2.LogPixelH), sf);
                     }
@@ -1071,7 +1071,7 @@ namespace PASESA {
             str = string.Format("前回測定日時：({0})", this.PASESA_ViewModel.InspectionTimePrev);
             x = bx + bw;
             y = Area[0, 3].Y + (int)(3.5 * dif2.LogPixelH);
-            g.DrawString(str, f, System.Drawing.Brushes.Black, x, y, sf);
+            g.DrawString(str, f, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
             sf.Alignment = PdfSharp.Drawing.XStringAlignment.Center;
             sf.LineAlignment = PdfSharp.Drawing.XLineAlignment.Near;
@@ -1079,8 +1079,8 @@ namespace PASESA {
             y = Area[0, 3].Y + (int)(7 * dif2.LogPixelH);
 
             fontsize = (float)(3 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont fontNOTE = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Regular, xPdfFontOptions);
-            g.DrawString("※カッコ内は前回測定結果です※", fontNOTE, System.Drawing.Brushes.Black, x, y, sf);
+            PdfSharp.Drawing.XFont fontNOTE = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+            g.DrawString("※カッコ内は前回測定結果です※", fontNOTE, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
 
             sf.Alignment = PdfSharp.Drawing.XStringAlignment.Near;
@@ -1097,11 +1097,11 @@ namespace PASESA {
                 y = py + (int)(178 * dif2.LogPixelH);
                 x = px + (int)(30 * dif2.LogPixelW);
                 str = "JSH2019高血圧治療ガイドラインより作図";
-                g.DrawString(str, f, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString(str, f, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
                 lx = px + (int)(20 * dif2.LogPixelW);
                 lx2 = px + (int)(173 * dif2.LogPixelW);
-                PdfSharp.Drawing.XPen colorPen2 = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Gray), tPenW);
+                PdfSharp.Drawing.XPen colorPen2 = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Gray.ToArgb()), tPenW);
 
                 if (flgNoneTitle)
                 {
@@ -1126,15 +1126,15 @@ namespace PASESA {
                 g.DrawLine(colorPen2, lx, y, lx2, y);
 
                 fontsize = (float)(3 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont font7 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyle.Regular, xPdfFontOptions);
+                PdfSharp.Drawing.XFont font7 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
                 x = px + (int)(131 * dif2.LogPixelW);
                 y = py + (int)(254 * dif2.LogPixelH);
                 str = "株式会社エグザンプル Example Instruments Co.";
-                g.DrawString(str, font7, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString(str, font7, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
                 x = px + (int)(126 * dif2.LogPixelW);
                 y = py + (int)(261 * dif2.LogPixelH);
                 str = ver_devId;
-                g.DrawString(str, font7, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString(str, font7, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
                 Bitmap bmpTrend;
                 bmpTrend = new Bitmap("C:\\PASESA3\\Trend.png");
@@ -1152,9 +1152,9 @@ namespace PASESA {
                 }
                 bw = (int)(80 * dif2.LogPixelW);
 
-                Rectangle srcBP = new Rectangle(0, 0, bmpTrend.Width, bmpTrend.Height);
-                Rectangle dstBP = new Rectangle(x, y, bw, bh);
-                g.DrawImage(bmpTrend, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                PdfSharp.Drawing.XRect srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpTrend.Width, bmpTrend.Height);
+                PdfSharp.Drawing.XRect dstBP = new PdfSharp.Drawing.XRect(x, y, bw, bh);
+                g.DrawImage(ToXImage(bmpTrend), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpTrend.Dispose();
                 bmpTrend = null;
 
@@ -1174,9 +1174,9 @@ namespace PASESA {
                 }
                 bw = (int)(77 * dif2.LogPixelW);
 
-                srcBP = new Rectangle(0, 0, bmpBPWave.Width, bmpBPWave.Height);
-                dstBP = new Rectangle(x, y, bw, bh);
-                g.DrawImage(bmpBPWave, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpBPWave.Width, bmpBPWave.Height);
+                dstBP = new PdfSharp.Drawing.XRect(x, y, bw, bh);
+                g.DrawImage(ToXImage(bmpBPWave), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpBPWave.Dispose();
                 bmpBPWave = null;
 
@@ -1190,9 +1190,9 @@ namespace PASESA {
                 bw = (int)(80 * dif2.LogPixelW);
                 bh = (int)(67 * dif2.LogPixelH);
 
-                srcBP = new Rectangle(0, 0, bmpAPILevel.Width, bmpAPILevel.Height);
-                dstBP = new Rectangle(x, y, bw, bh);
-                g.DrawImage(bmpAPILevel, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpAPILevel.Width, bmpAPILevel.Height);
+                dstBP = new PdfSharp.Drawing.XRect(x, y, bw, bh);
+                g.DrawImage(ToXImage(bmpAPILevel), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpAPILevel.Dispose();
                 bmpAPILevel = null;
 
@@ -1201,9 +1201,9 @@ namespace PASESA {
 
 
                 x = px + (int)(101 * dif2.LogPixelW);
-                srcBP = new Rectangle(0, 0, bmpAVILevel.Width, bmpAVILevel.Height);
-                dstBP = new Rectangle(x, y, bw, bh);
-                g.DrawImage(bmpAVILevel, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpAVILevel.Width, bmpAVILevel.Height);
+                dstBP = new PdfSharp.Drawing.XRect(x, y, bw, bh);
+                g.DrawImage(ToXImage(bmpAVILevel), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpAVILevel.Dispose();
                 bmpAVILevel = null;
 
@@ -1218,18 +1218,18 @@ namespace PASESA {
                 y += (int)(1 * dif2.LogPixelH);
                 x = cx;
                 fontsize = (float)(4 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont font6 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyle.Bold, xPdfFontOptions);
+                PdfSharp.Drawing.XFont font6 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Bold, xPdfFontOptions);
 
                 // The '|' runs draw the stroke groups that DecorationLine draws in PrintOut. The
                 // heading is centred on cx, so equal runs on both sides keep the title in the
                 // middle.
                 str = "||||||||||||||||||||||||||||||〈〈脈波図〉〉||||||||||||||||||||||||||||||";
-                g.DrawString(str, font6, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString(str, font6, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
 
                 lx = px + (int)(20 * dif2.LogPixelW);
                 lx2 = px + (int)(173 * dif2.LogPixelW);
-                PdfSharp.Drawing.XPen colorPen2 = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Gray), tPenW);
+                PdfSharp.Drawing.XPen colorPen2 = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Gray.ToArgb()), tPenW);
 
                 if (flgNoneTitle)
                 {
@@ -1244,7 +1244,7 @@ namespace PASESA {
 
                 y += (int)(1 * dif2.LogPixelH);
                 x = cx;
-                g.DrawString("||||||||||||||||||||||||||||〈〈血管指標〉〉||||||||||||||||||||||||||||", font6, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString("||||||||||||||||||||||||||||〈〈血管指標〉〉||||||||||||||||||||||||||||", font6, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
                 if (flgNoneTitle)
                 {
@@ -1280,13 +1280,13 @@ namespace PASESA {
                 System.Drawing.Size dstsz = new System.Drawing.Size();
                 CalcDrawArea(new System.Drawing.Size(bw, bh), new System.Drawing.Size(bmpMain.Width, bmpMain.Height), ref loc, ref dstsz);
 
-                Rectangle srcBP = new Rectangle(0, 0, bmpMain.Width, bmpMain.Height);
-                Rectangle dstBP = new Rectangle(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
-                g.DrawImage(bmpMain, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                PdfSharp.Drawing.XRect srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpMain.Width, bmpMain.Height);
+                PdfSharp.Drawing.XRect dstBP = new PdfSharp.Drawing.XRect(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
+                g.DrawImage(ToXImage(bmpMain), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpMain.Dispose();
                 bmpMain = null;
 
-                g.DrawString("脈波振幅グラフ", f, System.Drawing.Brushes.Black, vx, y, sf);
+                g.DrawString("脈波振幅グラフ", f, PdfSharp.Drawing.XBrushes.Black, vx, y, sf);
 
                 Bitmap bmpSpeed = new Bitmap("C:\\PASESA3\\Speed.png");
 
@@ -1299,12 +1299,12 @@ namespace PASESA {
                     y = py + (int)(86 * dif2.LogPixelH);
                 }
                 CalcDrawArea(new System.Drawing.Size(bw, bh), new System.Drawing.Size(bmpSpeed.Width, bmpSpeed.Height), ref loc, ref dstsz);
-                dstBP = new Rectangle(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
-                g.DrawImage(bmpSpeed, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                dstBP = new PdfSharp.Drawing.XRect(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
+                g.DrawImage(ToXImage(bmpSpeed), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpSpeed.Dispose();
                 bmpSpeed = null;
 
-                g.DrawString("速度脈波振幅グラフ", f, System.Drawing.Brushes.Black, vx, y, sf);
+                g.DrawString("速度脈波振幅グラフ", f, PdfSharp.Drawing.XBrushes.Black, vx, y, sf);
 
 
                 Bitmap bmpWave;
@@ -1319,12 +1319,12 @@ namespace PASESA {
                     y = py + (int)(139 * dif2.LogPixelH);
                 }
                 CalcDrawArea(new System.Drawing.Size(bw, bh), new System.Drawing.Size(bmpWave.Width, bmpWave.Height), ref loc, ref dstsz);
-                dstBP = new Rectangle(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
-                g.DrawImage(bmpWave, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                dstBP = new PdfSharp.Drawing.XRect(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
+                g.DrawImage(ToXImage(bmpWave), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpWave.Dispose();
                 bmpWave = null;
 
-                g.DrawString("脈波グラフ", f, System.Drawing.Brushes.Black, vx, y, sf);
+                g.DrawString("脈波グラフ", f, PdfSharp.Drawing.XBrushes.Black, vx, y, sf);
 
 
                 Bitmap bmpAPILevel;
@@ -1334,9 +1334,9 @@ namespace PASESA {
                 y = py + (int)(195 * dif2.LogPixelH);
                 bw = (int)(80 * dif2.LogPixelW);
                 bh = (int)(55 * dif2.LogPixelH);
-                srcBP = new Rectangle(0, 0, bmpAPILevel.Width, bmpAPILevel.Height);
-                dstBP = new Rectangle(x, y, bw, bh);
-                g.DrawImage(bmpAPILevel, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpAPILevel.Width, bmpAPILevel.Height);
+                dstBP = new PdfSharp.Drawing.XRect(x, y, bw, bh);
+                g.DrawImage(ToXImage(bmpAPILevel), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpAPILevel.Dispose();
                 bmpAPILevel = null;
 
@@ -1344,28 +1344,39 @@ namespace PASESA {
                 bmpAVILevel = new Bitmap("C:\\PASESA3\\AVIlevel.png");
 
                 x = px + (int)(101 * dif2.LogPixelW);
-                srcBP = new Rectangle(0, 0, bmpAVILevel.Width, bmpAVILevel.Height);
-                dstBP = new Rectangle(x, y, bw, bh);
-                g.DrawImage(bmpAVILevel, dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpAVILevel.Width, bmpAVILevel.Height);
+                dstBP = new PdfSharp.Drawing.XRect(x, y, bw, bh);
+                g.DrawImage(ToXImage(bmpAVILevel), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
 
                 y = py + (int)(250 * dif2.LogPixelH);
                 x = px + (int)(14 * dif2.LogPixelW);
 
                 fontsize = (float)(3 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont font8 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyle.Regular, xPdfFontOptions);
+                PdfSharp.Drawing.XFont font8 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
                 str = "指標ＡＶＩ、ＡＰＩの解説は右記のＷＥＢサイトにあります。 株式会社エグザンプル";
-                g.DrawString(str, font8, System.Drawing.Brushes.Black, x, y);
+                g.DrawString(str, font8, PdfSharp.Drawing.XBrushes.Black, x, y);
 
                 x = px + (int)(155 * dif2.LogPixelW);
                 y = py + (int)(262 * dif2.LogPixelH);
                 str = ver_devId;
-                g.DrawString(str, font8, System.Drawing.Brushes.Black, x, y, sf);
+                g.DrawString(str, font8, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
                 bmpAVILevel.Dispose();
                 bmpAVILevel = null;
             }
         }
 
+
+        /// <summary>
+        /// GDI+ のビットマップを PNG に保存し直して PDFsharp の XImage にする
+        /// </summary>
+        internal static PdfSharp.Drawing.XImage ToXImage(Bitmap bmp)
+        {
+            System.IO.MemoryStream ms = new System.IO.MemoryStream();
+            bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            ms.Position = 0;
+            return PdfSharp.Drawing.XImage.FromStream(ms);
+        }
 
         /// <summary>
         /// Draws 30 vertical strokes, 2.7 units apart and h pixels tall, starting at st, beside the

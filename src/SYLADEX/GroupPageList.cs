@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using PASESA;
 
 namespace SYLADEX
 {
@@ -28,7 +29,7 @@ namespace SYLADEX
         /// <summary>
         /// ルートセレクトデータ
         /// </summary>
-        public SYLADEX_ViewModel rootSelectCurrViewData;
+        public PASESA_ViewModel rootSelectCurrViewData;
 
         /// <summary>
         /// ルートID_DataOwner
@@ -209,7 +210,7 @@ namespace SYLADEX
             {
                 g_sequence = sequence;
             }
-            rootScenario.SetRootSequence(sequence, sequence, 0);
+            rootScenario.SetRootSequence(g_rootPageNo, sequence, 0);
         }
 
         /// <summary>
@@ -246,7 +247,7 @@ namespace SYLADEX
             }
 
             // シーケンスを設定
-            rootScenario.SetRootSequence(index, index, 0);
+            rootScenario.SetRootSequence(g_rootPageNo, index, 0);
         }
 
 

@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Serialization;
 
-using PresentationControls;
 using System;
 using System.Data;
 
@@ -11,7 +10,7 @@ namespace SettingLoader
 {
     public class SettingLoader_Base
     {
-        protected const string CAKEY = "ACCESS_KEY_PLACEHOLDER";
+        public const string CAKEY = "ACCESS_KEY_PLACEHOLDER";
         protected const string CKEY = "CRYPT_KEY_PLACEHOLDER";
 
         public SettingLoader_Base()

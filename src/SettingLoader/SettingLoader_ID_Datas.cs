@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Xml.Linq;     //XDocument
 using System.Xml;
 using SYLADEX;
+using PASESA;
 
 namespace SettingLoader
 {

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using PASESA;
+
+namespace SYLADEX
+{
+    /// <summary>
+    /// ルートシナリオ（グループとページの切り替え）
+    /// </summary>
+    public class ScenarioOwner : IDisposable
+    {
+        private bool disposedValue;
+
+        /// <summary>
+        /// 画面を表示するウィンドウ
+        /// </summary>
+        private readonly MainWindow mainWindow;
+
+        /// <summary>
+        /// 選択中のデータ
+        /// </summary>
+        public PASESA_ViewModel SelectCurrViewData;
+
+        public ID_DataOwner ID_DataOw;
+
+        public Result_DataOwner Result_DataOw;
+
+        /// <summary>
+        /// ローディング画面
+        /// </summary>
+        private WpfLoading loading;
+
+        /// <summary>
+        /// グループ一覧（0:トップ,1:ID,2:結果,3:管理）
+        /// </summary>
+        private readonly List<GroupPageList> groups = new List<GroupPageList>();
+
+        public ScenarioOwner(MainWindow owner)
+        {
+            mainWindow = owner;
+            SelectCurrViewData = new PASESA_ViewModel(0);
+            ID_DataOw = new ID_DataOwner();
+            ID_DataOw.LoadAll();
+            Result_DataOw = new Result_DataOwner();
+            Result_DataOw.LoadAll();
+            loading = new WpfLoading();
+
+            for (int group = 0; group < 4; group++)
+            {
+                groups.Add(new GroupPageList(this, group, loading));
+            }
+            groups[0].AddPage(new INIT_Topmenu(groups[0]));
+        }
+
+        /// <summary>
+        /// グループとページを表示する（UIスレッドで実行）
+        /// </summary>
+        public void SetRootSequence(int group, int page, int op_param)
+        {
+            mainWindow.Dispatcher.Invoke(() =>
+            {
+                if (0 <= group && group < groups.Count)
+                {
+                    groups[group].Disp(page, op_param);
+                }
+            });
+        }
+
+        /// <summary>
+        /// お知らせ文字列の表示・非表示
+        /// </summary>
+        public void AnnounceChange(string src, bool Visibility)
+        {
+            mainWindow.Dispatcher.Invoke(() =>
+            {
+                mainWindow.AnnounceText.Text = src;
+                mainWindow.AnnounceText.Visibility = Visibility ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            });
+        }
+
+        /// <summary>
+        /// ページ切り替え
+        /// </summary>
+        public void ChangePage(PageQualatra src, int op_param)
+        {
+            src.print(op_param);
+            src.Init();
+            mainWindow.MainFrame.Content = src;
+        }
+
+        public void Dispose()
+        {
+            if (disposedValue)
+            {
+                return;
+            }
+            disposedValue = true;
+            foreach (GroupPageList group in groups)
+            {
+                group.Dispose();
+            }
+            groups.Clear();
+            if (loading != null)
+            {
+                loading.ExClose();
+                loading.Close();
+                loading = null;
+            }
+        }
+    }
+}
