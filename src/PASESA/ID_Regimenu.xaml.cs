@@ -131,7 +131,7 @@ namespace PASESA
             {
                 this.SoftwareKeyboradNumID.SetTextBoxFocuse(textBox_No.TextBoxNo_No, this.OK_Button);
             }
-            this.id_no.Recovery();
+            this.id_name.Recovery();
         }
 
         private void recovery_GotFocus(object sender, RoutedEventArgs e)
@@ -279,6 +279,7 @@ namespace PASESA
                         string mess = string.Format("ユーザ登録上限に達しました。追加で登録を行えません。");
                         WpfMessageBox.Show("確認", mess, MessageBoxButton.OK,
                             MessageBoxImage.Warning);
+                        return;
                     }
 
                     string mess1 = string.Format("直前の登録も同一情報です。誤りが無いか確認してください。「ID編集」または「削除後に新規登録」してください。");

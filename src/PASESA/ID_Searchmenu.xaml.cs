@@ -236,8 +236,8 @@ namespace PASESA
                         str1 += "  ";
                     }
                     // A year of 1 to 3 digits on its own does not count as a condition. With no
-                    // condition, the user is told the filter is cleared and the padded pattern is
-                    // still passed.
+                    // condition, the user is told the filter is cleared and the whole list is shown
+                    // again.
                     if (this.id_birthday.TextBoxBirthday_Year.Text.Length == 4 ||
                         this.id_birthday.TextBoxBirthday_Month.Text.Length >= 1 ||
                         this.id_birthday.TextBoxBirthday_Day.Text.Length >= 1)
@@ -249,10 +249,23 @@ namespace PASESA
                         string mess = string.Format("絞り込みを解除します。");
                         WpfMessageBox.Show("確認", mess, MessageBoxButton.OK,
                             MessageBoxImage.Warning);
-                        this.groupPageList.rootSelectCurrViewData.GetFindBirthdayLimitView(this.groupPageList.rootID_DataOwner.DataCon.Datas, this.groupPageList.list_limit, str1);
+                        this.groupPageList.rootSelectCurrViewData.GetLimitView(this.groupPageList.rootID_DataOwner.DataCon.Datas, this.groupPageList.list_limit);
                     }
                     return;
                 }
+            }
+        }
+
+        /// <summary>
+        /// QRパネルの識別ラベル欄でEnterが押されたら、ラベルで検索する
+        /// </summary>
+        private void Id_textbox_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key != Key.Return)
+                return;
+            if (this.groupPageList != null)
+            {
+                this.groupPageList.rootSelectCurrViewData.GetFindOpIdentifiLabelLimitView(this.groupPageList.rootID_DataOwner.DataCon.Datas, this.groupPageList.list_limit, this.id_textbox.Text);
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.AcroForms;
 using PdfSharp.Drawing;

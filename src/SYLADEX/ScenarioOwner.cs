@@ -51,6 +51,8 @@ namespace SYLADEX
                 groups.Add(new GroupPageList(this, group, loading));
             }
             groups[0].AddPage(new INIT_Topmenu(groups[0]));
+            groups[1].AddPage(new ID_Searchmenu(groups[1]));
+            groups[1].AddPage(new ID_Regimenu(groups[1]));
         }
 
         /// <summary>
