@@ -229,6 +229,12 @@ namespace PASESA
 				OnPropertyChanged("ApiString");
 				OnPropertyChanged("InspectionTime");
 				OnPropertyChanged("RealTime");
+				// 結果画面が表示する文字列
+				OnPropertyChanged("GetAgeString");
+				OnPropertyChanged("SystolicBloodPressureString");
+				OnPropertyChanged("DiastolicPressureString");
+				OnPropertyChanged("PulsePressureString");
+				OnPropertyChanged("VascularAgeString");
 
 				// 比較データ
 				OnPropertyChanged("SystolicBloodPressurePrev");

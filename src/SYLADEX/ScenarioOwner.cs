@@ -53,6 +53,10 @@ namespace SYLADEX
             groups[0].AddPage(new INIT_Topmenu(groups[0]));
             groups[1].AddPage(new ID_Searchmenu(groups[1]));
             groups[1].AddPage(new ID_Regimenu(groups[1]));
+            groups[2].AddPage(new RESULT_Topmenu(groups[2]));
+            groups[2].AddPage(new RESULT_TrendGraphMenu(groups[2]));
+            groups[2].AddPage(new RESULT_HistoryListMenu(groups[2]));
+            groups[2].AddPage(new RESULT_PulseGraphMenu(groups[2]));
         }
 
         /// <summary>
