@@ -36,6 +36,11 @@ namespace SYLADEX
         /// </summary>
         private readonly List<GroupPageList> groups = new List<GroupPageList>();
 
+        /// <summary>
+        /// 測定装置からの受信
+        /// </summary>
+        private DeviceReceiver deviceReceiver;
+
         public ScenarioOwner(MainWindow owner)
         {
             mainWindow = owner;
@@ -57,6 +62,73 @@ namespace SYLADEX
             groups[2].AddPage(new RESULT_TrendGraphMenu(groups[2]));
             groups[2].AddPage(new RESULT_HistoryListMenu(groups[2]));
             groups[2].AddPage(new RESULT_PulseGraphMenu(groups[2]));
+
+            StartDeviceReceiver();
+        }
+
+        /// <summary>
+        /// 測定装置の受信を開始する
+        /// </summary>
+        private void StartDeviceReceiver()
+        {
+            deviceReceiver = new DeviceReceiver(DeviceReceived);
+            try
+            {
+                deviceReceiver.Start();
+            }
+            catch (Exception)
+            {
+                string message = string.Format("測定装置のポート（{0}）を開けません。測定結果を受信できません。", DeviceReceiver.PortName);
+                WpfMessageBox.Show("警告", message, MessageBoxButton.OK, PASESA.MessageBoxImage.Warning);
+            }
+        }
+
+        /// <summary>
+        /// 測定を受信した（受信スレッドで実行）：選択中のIDで保存し、結果画面を表示して、設定に従いPDF出力と印刷を行う
+        /// </summary>
+        private void DeviceReceived(RawData raw)
+        {
+            if (DeviceReceiver.Store(Result_DataOw, SelectCurrViewData, raw) != 0)
+            {
+                mainWindow.Dispatcher.Invoke(() =>
+                {
+                    WpfMessageBox.Show("エラー", "測定結果を保存できませんでした。", MessageBoxButton.OK, PASESA.MessageBoxImage.Error);
+                });
+                return;
+            }
+
+            // INIT_Topmenu.ChangeAsync と同じ手順で結果画面へ
+            groups[0].ShowLoadingWindowAsync();
+            if (!SelectCurrViewData.SetAVE_2000PLUS_Data(Result_DataOw.GetItem(SelectCurrViewData.curr_ID.ServerPrimaryKey), SelectCurrViewData.listlimit))
+            {
+                groups[0].CloseLoadingWindowAsync();
+                mainWindow.Dispatcher.Invoke(() =>
+                {
+                    WpfMessageBox.Show("エラー", "測定結果を表示できませんでした。", MessageBoxButton.OK, PASESA.MessageBoxImage.Error);
+                });
+                return;
+            }
+            while (!SelectCurrViewData.GetSetAVE_2000PLUS_DataComplete())
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+            SelectCurrViewData.OutputTrend();
+            SelectCurrViewData.PrintInit();
+            groups[0].CloseLoadingWindowAsync();
+            SetRootSequence(2, 0, 0);
+
+            if (SelectCurrViewData.PDF_ReportEnable)
+            {
+                SelectCurrViewData.PrintDocPDF();
+            }
+            if (SelectCurrViewData.AutoPrintDoctor)
+            {
+                SelectCurrViewData.Print();
+            }
+            if (SelectCurrViewData.AutoPrintPeople)
+            {
+                SelectCurrViewData.PrintUser();
+            }
         }
 
         /// <summary>
@@ -102,6 +174,11 @@ namespace SYLADEX
                 return;
             }
             disposedValue = true;
+            if (deviceReceiver != null)
+            {
+                deviceReceiver.Dispose();
+                deviceReceiver = null;
+            }
             foreach (GroupPageList group in groups)
             {
                 group.Dispose();
