@@ -11,7 +11,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.TextFormatting;
-using ExtensionMethods;
 using SYLADEX;
 
 namespace PASESA
@@ -104,6 +103,8 @@ namespace PASESA
 
             try
             {
+                // 出力先フォルダ（C:\PASESA3\CSV）を作成
+                Support.CreateDir("CSV");
                 // Resume position shared across files: index into the selected items and index
                 // into that person's result list.
                 int maxid = 0, maxdata =0;
@@ -202,7 +203,7 @@ namespace PASESA
 
                         string id = data.GetID;
                         string gender = data.GetSex;
-                        string opIdentifiNo = data.OpIdentifiNo;
+                        string opIdentifiNo = data.OpIdentifiNo.ToString();
                         int age = 0;
                         // Measurement time is stored as seconds since 2000-01-01, so age is taken
                         // at the measurement date rather than today.

@@ -272,7 +272,7 @@ namespace PASESA
 
         /// <summary>
         /// The serial text becomes OriginalPasswordText only while that password is enabled. These
-        /// settings go to DeviceSetting.xml and the app keeps running; the view data is cleared
+        /// settings go to DeviceSetting.bin and the app keeps running; the view data is cleared
         /// after leaving.
         /// </summary>
         private void RegOk_Click(object sender, RoutedEventArgs e)
@@ -285,7 +285,7 @@ namespace PASESA
                     {
                         this.groupPageList.rootSelectCurrViewData.OriginalPasswordText = this.SERIAL_TEXTBOX.Text;
                     }
-                    if (SettingLoader.SettingLoader_DeviceSetting.Save(SettingLoader.SettingLoader_Base.CAKEY, "DeviceSetting.xml", this.groupPageList.rootSelectCurrViewData.curr_DeviceSetting) == true)
+                    if (SettingLoader.SettingLoader_DeviceSetting.Save(SettingLoader.SettingLoader_Base.CAKEY, "DeviceSetting.bin", this.groupPageList.rootSelectCurrViewData.curr_DeviceSetting) == true)
                     {
                         string errStr = string.Format("次回起動時も上記の設定で反映されます。");
                         WpfMessageBox.Show("確認", errStr, MessageBoxButton.OK, MessageBoxImage.Warning);

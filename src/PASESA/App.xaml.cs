@@ -11,6 +11,12 @@ namespace PASESA
     {
         private Mutex mutex = new Mutex(false, "PASESA3");
 
+        /// <summary>
+        /// 起動時に開くグループとページ（/admin は設定(3,0)、/factory は工場出荷(3,2)）
+        /// </summary>
+        public static int StartGroup = 0;
+        public static int StartPage = 0;
+
         public App()
         {
             //デフォルトのフォントを変更
@@ -42,6 +48,19 @@ namespace PASESA
         {
             // 画像の出力先はカレントディレクトリ
             System.IO.Directory.SetCurrentDirectory(Support.CreateDir());
+            foreach (string arg in e.Args)
+            {
+                if (arg == "/admin")
+                {
+                    StartGroup = 3;
+                    StartPage = 0;
+                }
+                else if (arg == "/factory")
+                {
+                    StartGroup = 3;
+                    StartPage = 2;
+                }
+            }
         }
         
         private void Application_Exit(object sender, ExitEventArgs e)

@@ -20,7 +20,7 @@ namespace PASESA
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             scenarioOwner = new ScenarioOwner(this);
-            scenarioOwner.SetRootSequence(0, 0, 0);
+            scenarioOwner.SetRootSequence(App.StartGroup, App.StartPage, 0);
         }
 
         private void Window_Closed(object sender, EventArgs e)

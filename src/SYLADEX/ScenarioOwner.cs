@@ -62,6 +62,9 @@ namespace SYLADEX
             groups[2].AddPage(new RESULT_TrendGraphMenu(groups[2]));
             groups[2].AddPage(new RESULT_HistoryListMenu(groups[2]));
             groups[2].AddPage(new RESULT_PulseGraphMenu(groups[2]));
+            groups[3].AddPage(new ADMIN_HostRegimenu(groups[3]));
+            groups[3].AddPage(new ADMIN_CSVmenu(groups[3]));
+            groups[3].AddPage(new ADMIN_Factory(groups[3]));
 
             StartDeviceReceiver();
         }
