@@ -9,7 +9,6 @@ namespace PASESA.Tests
     /// <summary>
     /// 装置の行形式の受信から保存まで（ScenarioOwner と同じく DeviceReceiver.Store で保存）
     /// </summary>
-    [Collection("DATA")]
     public class DeviceReceiverTests : IDisposable
     {
         private const string Measurement =
@@ -20,30 +19,14 @@ namespace PASESA.Tests
             "W,3,0,-2,2980\r\n" +
             "E\r\n";
 
-        private readonly bool hadSetting = File.Exists(Support.CreateRelativePath("DeviceSetting.bin"));
-
         public DeviceReceiverTests()
         {
-            CleanResults();
+            TestFolder.Clean();
         }
 
         public void Dispose()
         {
-            CleanResults();
-            if (!hadSetting)
-            {
-                Support.DeleteFile(Support.CreateRelativePath("DeviceSetting.bin"));
-            }
-            if (Directory.GetFileSystemEntries(Support.CreateDir("DATA")).Length == 0)
-            {
-                Support.DeleteDir(Support.CreateDir("DATA"));
-            }
-        }
-
-        private static void CleanResults()
-        {
-            Support.DeleteDir(Support.CreateDir("DATA\\RESULT"));
-            Support.DeleteFile(Support.CreateDir("DATA") + "Cache.DATACON19V1BIN");
+            TestFolder.Clean();
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -10,26 +9,14 @@ namespace PASESA.Tests
     /// </summary>
     public class ID_ScreensTests : IDisposable
     {
-        private readonly string dataDir = Support.CreateRelativePath("DATA");
-        private readonly bool hadDataDir;
-        private readonly string idDir;
-        private readonly bool hadDeviceSetting;
-
         public ID_ScreensTests()
         {
-            hadDataDir = Directory.Exists(dataDir);
-            idDir = Support.CreateDir("DATA\\ID");
-            Support.DeleteDir(idDir);
-            hadDeviceSetting = File.Exists(Support.CreateRelativePath("DeviceSetting.bin"));
+            TestFolder.Clean();
         }
 
         public void Dispose()
         {
-            Support.DeleteDir(hadDataDir ? idDir : dataDir);
-            if (!hadDeviceSetting)
-            {
-                Support.DeleteFile(Support.CreateRelativePath("DeviceSetting.bin"));
-            }
+            TestFolder.Clean();
         }
 
         [Fact]
