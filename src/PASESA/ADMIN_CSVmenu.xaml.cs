@@ -226,10 +226,10 @@ namespace PASESA
 
                         sw.WriteLine(s);
 
-                        // Cancelling only leaves this person's loop; later selected people are
-                        // still written.
+                        // Cancelling ends the whole export; no further person or file is
+                        // written.
                         if (pb.FlagCancel == true)
-                            break;
+                            return true;
 
                         cnt++;
                         // Row limit reached in mid-list; the next file resumes from this same row
@@ -326,6 +326,7 @@ namespace PASESA
         }
         private void FolderOpen_Click(object sender, RoutedEventArgs e)
         {
+            Support.CreateDir("CSV");
             Process.Start(@"C:\PASESA3\CSV\");
         }
     }

@@ -78,7 +78,7 @@ namespace PASESA
 
         /// <summary>
         /// Despite the button name, this installs the ID file. An empty serial does nothing. The
-        /// steps run in a fixed order: copy the ID file, write the log, back up DATA2, restart. A
+        /// steps run in a fixed order: copy the ID file, write the log, back up DATA, restart. A
         /// failing step shows a message and stops, and steps already done stay done.
         /// </summary>
         private void HOME_button_Click(object sender, RoutedEventArgs e)
@@ -99,14 +99,14 @@ namespace PASESA
                     f.Filter = "ID割り当てファイル (*.ID19V1BIN)|*.ID19V1BIN|全てのファイル (*.*)|*.*";
                     if (f.ShowDialog() == DialogResult.OK)
                     {
-                        //DATA2/ID、DATA2/RESULT
+                        //DATA/ID、DATA/RESULT
                         try
                         {
                             // Failures here are ignored; a folder that still does not exist shows
                             // up as the copy error below.
-                            Support.CreateDir("DATA2");
-                            Support.CreateDir("DATA2\\ID");
-                            Support.CreateDir("DATA2\\RESULT");
+                            Support.CreateDir("DATA");
+                            Support.CreateDir("DATA\\ID");
+                            Support.CreateDir("DATA\\RESULT");
                         }
                         catch
                         {
@@ -115,9 +115,9 @@ namespace PASESA
 
                         File1_Path = System.IO.Path.GetDirectoryName(f.FileName);
                         // File.Copy does not overwrite, so if an ID file of the same name is
-                        // already under DATA2\ID, the copy error message is shown and nothing
+                        // already under DATA\ID, the copy error message is shown and nothing
                         // further runs.
-                        File2_Path = "C:\\PASESA3\\DATA2\\ID\\" + System.IO.Path.GetFileName(f.FileName);
+                        File2_Path = "C:\\PASESA3\\DATA\\ID\\" + System.IO.Path.GetFileName(f.FileName);
 
                         System.Text.Encoding enc = System.Text.Encoding.GetEncoding("Shift_JIS");
                         // The log is appended in Shift_JIS next to the selected ID file, e.g.
@@ -178,7 +178,7 @@ namespace PASESA
                             }
                             //工場出荷時状態を記録する。
 
-                            var File2_Dir = @"C:\PASESA3\DATA2";
+                            var File2_Dir = @"C:\PASESA3\DATA";
                             File2_Path2 = @"C:\PASESA3\FactoryRecovery";
                             try
                             {
@@ -204,7 +204,7 @@ namespace PASESA
                             }
 
                             // The backup is taken after the copy and the log, so it holds the
-                            // newly installed ID file along with the rest of DATA2.
+                            // newly installed ID file along with the rest of DATA.
                             if (Support.ViewDirectoryCopy(File2_Dir, File2_Path2) == false)
                             {
                                 errStr = string.Format("「{0}」工場出荷状態をバックアップ作成できませんでした。", File2_Path2);

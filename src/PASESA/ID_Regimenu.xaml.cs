@@ -131,7 +131,7 @@ namespace PASESA
             {
                 this.SoftwareKeyboradNumID.SetTextBoxFocuse(textBox_No.TextBoxNo_No, this.OK_Button);
             }
-            this.id_name.Recovery();
+            this.id_no.Recovery();
         }
 
         private void recovery_GotFocus(object sender, RoutedEventArgs e)
