@@ -28,11 +28,12 @@ namespace PASESA
             {
                 DataCon = SettingLoader.SettingLoader_Result_Collector.RecoveryCache();
 
-                // After recovery the data is saved, which runs LoadAll again; an empty recovery
-                // returns false without saving.
+                // After recovery the index is saved as rebuilt, without running LoadAll again, so
+                // a rebuild that still differs from the file count cannot recurse; an empty
+                // recovery returns false without saving.
                 if (DataCon.Datas.Count != 0)
                 {
-                    SaveAll();
+                    SettingLoader.SettingLoader_Result_Collector.Save(SettingLoader.SettingLoader_Base.CAKEY, Collector_filepath, DataCon);
                     return true;
                 }
                 return false;
@@ -44,7 +45,7 @@ namespace PASESA
                 DataCon = SettingLoader.SettingLoader_Result_Collector.RecoveryCache();
                 if (DataCon.Datas.Count != 0)
                 {
-                    SaveAll();
+                    SettingLoader.SettingLoader_Result_Collector.Save(SettingLoader.SettingLoader_Base.CAKEY, Collector_filepath, DataCon);
                     return true;
                 }
                 return false;
@@ -56,7 +57,7 @@ namespace PASESA
                 DataCon = SettingLoader.SettingLoader_Result_Collector.RecoveryCache();
                 if (DataCon.Datas.Count != 0)
                 {
-                    SaveAll();
+                    SettingLoader.SettingLoader_Result_Collector.Save(SettingLoader.SettingLoader_Base.CAKEY, Collector_filepath, DataCon);
                     return true;
                 }
                 return false;
@@ -397,6 +398,13 @@ namespace PASESA
                 return 0;
             }
 
+
+            // A listed person whose file failed to load is not added again, so that file is not
+            // overwritten with the new result alone.
+            if (Datas.Exists(d => d.ServerPrimaryKey == src.StandardData.ServerPrimaryKey))
+            {
+                return -2;
+            }
 
             //Data内に
             tmpData = new Result_Datas();

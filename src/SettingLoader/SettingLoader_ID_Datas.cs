@@ -153,7 +153,14 @@ namespace SettingLoader
                 {
                     string errwk;
                     errwk = String.Format("{0}:{1}\r\n", DateTime.Now.ToString(), ex.Message);
-                    File.AppendAllText("C:\\QUASALIO\\err_log.txt", errwk);
+                    // ログが書けなくても、読み込みの失敗（false）として返す
+                    try
+                    {
+                        File.AppendAllText("C:\\QUASALIO\\err_log.txt", errwk);
+                    }
+                    catch
+                    {
+                    }
 
                     continue;
                 }
@@ -207,7 +214,14 @@ namespace SettingLoader
                 {
                     string errwk;
                     errwk = String.Format("{0}:{1}\r\n", DateTime.Now.ToString(), ex.Message);
-                    File.AppendAllText("C:\\QUASALIO\\err_log.txt", errwk);
+                    // ログが書けなくても、読み込みの失敗（false）として返す
+                    try
+                    {
+                        File.AppendAllText("C:\\QUASALIO\\err_log.txt", errwk);
+                    }
+                    catch
+                    {
+                    }
 
                     continue;
                 }

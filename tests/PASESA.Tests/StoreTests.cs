@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 using PASESA;
@@ -65,6 +66,50 @@ namespace PASESA.Tests
 
             Assert.True(reloaded.DelSave(id.ServerPrimaryKey, data.StandardData._Sec));
             Assert.Equal(2, reloaded.GetItem(id.ServerPrimaryKey)[0].StandardData.Status);
+        }
+
+        private static RawData Raw(ushort systolic)
+        {
+            var raw = new RawData { ModelType = 1, SystolicBloodPressure = systolic, DiastolicPressure = 82, Pulse = 70, Avi = 22, Api = 27 };
+            raw.gPILs.Add(new CPil { Timestamp = 10, Cpp = 300, CPbase = 80 });
+            return raw;
+        }
+
+        [Fact]
+        public void RebuildSkipsDamagedFilesAndKeepsTheRest()
+        {
+            var ids = new ID_DataOwner();
+            ids.LoadAll();
+            ID_Data id = Register(ids, "サトウハナコ");
+            var results = new Result_DataOwner();
+            results.LoadAll();
+            Assert.Equal(0, results.AddDataSave(Raw(128), id));
+            // 読めないファイルは索引の件数とも合わないので、読み込みのたびに作り直しになる
+            File.WriteAllText(Support.CreateDir("DATA\\ID") + "damaged.ID19V1BIN", "damaged");
+            File.WriteAllText(Support.CreateDir("DATA\\RESULT") + "damaged.DATA19V1BIN", "damaged");
+
+            var reloadedIds = new ID_DataOwner();
+            Assert.True(reloadedIds.LoadAll());
+            Assert.Equal("サトウハナコ", Assert.Single(reloadedIds.DataCon.Datas.SelectMany(d => d.idData)).UserName);
+            var reloaded = new Result_DataOwner();
+            Assert.True(reloaded.LoadAll());
+            Assert.Equal(128, Assert.Single(reloaded.GetItem(id.ServerPrimaryKey)).StandardData.SystolicBloodPressure);
+        }
+
+        [Fact]
+        public void ResultIsNotAddedOverAPersonsFileThatFailsToLoad()
+        {
+            var ids = new ID_DataOwner();
+            ids.LoadAll();
+            ID_Data id = Register(ids, "サトウハナコ");
+            var results = new Result_DataOwner();
+            results.LoadAll();
+            Assert.Equal(0, results.AddDataSave(Raw(128), id));
+            string path = Support.CreateDir("DATA\\RESULT") + string.Format("{0:X8}_{1:X8}.DATA19V1BIN", id.AssignedServerNo, id.UserPrimaryKey);
+            File.WriteAllText(path, "damaged");
+
+            Assert.NotEqual(0, results.AddDataSave(Raw(136), id));
+            Assert.Equal("damaged", File.ReadAllText(path));
         }
 
         [Fact]
