@@ -186,14 +186,12 @@ namespace PASESA
 
                     pb.SetTitle(data.UserName);
                     // A person's whole result list is moved to the next file if it would not fit
-                    // here, unless it is larger than a whole file, in which case it is split
-                    // below.
-                    if (cnt + rd.Count >= max)
+                    // here. A file that is still empty takes the list as it stands, and a list
+                    // larger than a whole file is split below.
+                    if (cnt > 0 && cnt + rd.Count >= max)
                     {
                         ui = iLoop;
                         di = 0;
-                        // If cnt is still 0 here, the next file hits the same check for the same
-                        // person, so a person with at least max results never finishes.
                         return false;
                     }
 
@@ -232,13 +230,13 @@ namespace PASESA
                             return true;
 
                         cnt++;
-                        // Row limit reached in mid-list; the next file resumes from this same row
-                        // index.
+                        // Row limit reached in mid-list; the next file resumes from the row after
+                        // this one.
                         if (cnt >= max)
                         {
                             pb.Update();
                             ui = iLoop;
-                            di = j;
+                            di = j + 1;
                             return false;
                         }
 

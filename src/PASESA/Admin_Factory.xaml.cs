@@ -244,7 +244,9 @@ namespace PASESA
             // MouseDoubleClick opens the keyboard on a single tap.
             e.TouchDevice.Capture((TextBox)sender);
             TextBox btn = (TextBox)sender;
-            RoutedEventArgs routedEventArgs = new RoutedEventArgs(Control.MouseDoubleClickEvent);
+            // The handler takes MouseButtonEventArgs, so the event is raised with them.
+            MouseButtonEventArgs routedEventArgs = new MouseButtonEventArgs(Mouse.PrimaryDevice, 0, MouseButton.Left);
+            routedEventArgs.RoutedEvent = Control.MouseDoubleClickEvent;
             btn.RaiseEvent(routedEventArgs);
         }
         private void TextBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -95,7 +95,9 @@ namespace PASESA
             e.Handled = true;
             e.TouchDevice.Capture((TextBox)sender);
             TextBox btn = (TextBox)sender;
-            RoutedEventArgs routedEventArgs = new RoutedEventArgs(Control.MouseDoubleClickEvent);
+            // The handler takes MouseButtonEventArgs, so the event is raised with them.
+            MouseButtonEventArgs routedEventArgs = new MouseButtonEventArgs(Mouse.PrimaryDevice, 0, MouseButton.Left);
+            routedEventArgs.RoutedEvent = Control.MouseDoubleClickEvent;
             btn.RaiseEvent(routedEventArgs);
         }
         private void TextBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -112,6 +112,7 @@ namespace PASESA
 				float paddingX = (float)106;
 				float endX = (float)(106 + 661);
 				g.DrawLine(p, new PointF(paddingX, y), new PointF(endX, y));
+				p.Dispose();
 			}
 			g.Dispose();
 			string fileName = "AVIlevel.png";
@@ -119,6 +120,7 @@ namespace PASESA
 			// The image is written to the current directory and replaces the previous file each
 			// time.
 			imgGraph.Save(fileName, System.Drawing.Imaging.ImageFormat.Png);
+			imgGraph.Dispose();
 		}
 		#endregion
 		#region private CreateApiGraphImage

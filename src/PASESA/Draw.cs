@@ -113,9 +113,10 @@ namespace PASESA
             // The unit text is 80% of the title font size before window scaling.
             fontSize *= 0.8f;
 
-            Font fontMin = new Font("MS UI Gothic", FontCalc(fontSize), FontStyle.Bold, GraphicsUnit.Pixel);
-
-            graphics.DrawString("mmHg", fontMin, brushTitleString, rectF.Location);
+            using (Font fontMin = new Font("MS UI Gothic", FontCalc(fontSize), FontStyle.Bold, GraphicsUnit.Pixel))
+            {
+                graphics.DrawString("mmHg", fontMin, brushTitleString, rectF.Location);
+            }
 
         }
 
@@ -200,9 +201,9 @@ namespace PASESA
 
                 GraphicsTitle(graphics, rectName, str);
 
-                rectF.X = rectName.X + rectName.Width;
-                // The value area starts just right of the name tab. Its width is the measured name
-                // plus 10 px of padding.
+                rectF.X = (float)((rectName.X + rectName.Width) * widthRatio);
+                // The value area starts just right of the name tab, scaled like the panel. Its
+                // width is the measured name plus 10 px of padding.
                 rectF.Width = (float)(graphics.MeasureString(curr_view.GetUserName, fontBack).Width + 10);
 
                 GraphicsValue(graphics, rectF, curr_view.GetUserName, false);
@@ -338,7 +339,7 @@ namespace PASESA
             // these rectangles are already scaled, so the widths are in pixels.
             rectF.Width = rectFAge.X - rectF.X;
 
-            GraphicsValue(graphics, rectF, curr_view.GetAge.ToString(), false);
+            GraphicsValue(graphics, rectF, curr_view.GetID, false);
 
             // 年齢情報
             rectF.X = rectFAge.X + rectFAge.Width;

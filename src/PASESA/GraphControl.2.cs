@@ -71,6 +71,11 @@ namespace PASESA
 		/// </summary>
 		const int baseDetailsPos = 540;
 
+		/// <summary>
+		/// Size of the details panel as created. OnPaintProc scales it by the ratios.
+		/// </summary>
+		Size baseDetailsSize;
+
 		DetailsControl detailsControl;
 
 		/// <summary>
@@ -119,6 +124,7 @@ namespace PASESA
 			resultData = src;
 
 			detailsControl = new DetailsControl();
+			baseDetailsSize = detailsControl.Size;
 			detailsControl.Location = new Point(baseDetailsPos, 0);
 			detailsControl.VisibleABV = isABV;
 			detailsControl.VisiblePWV = isPWV;
@@ -516,8 +522,8 @@ namespace PASESA
 				}
 
 				this.SetData(resultData);
-				// The ratio is 2560 / 770, about 3.32, so the font becomes about 47.4. These
-				// enlarged values stay in the fields after the loop, and later painting uses them.
+				// The ratio is 2560 / 770, about 3.32, so the font becomes about 47.4. The screen's
+				// values are put back after drawing, as OnPaint3 does.
 				baseHeight = 1183;
 				baseWidth = 2560;
 				float width = 2560;
@@ -541,6 +547,13 @@ namespace PASESA
 
 						g.PageUnit = GraphicsUnit.Pixel;
 						OnPaintProc(g, true, new Size((int)baseWidth, (int)baseHeight), ratio);
+
+						baseHeight = 420;
+						baseWidth = 770;
+						font = 14.25f;
+
+						baseRectFBack = new RectangleF(0, 0, 530, 420);
+						baseRectFResult = new RectangleF(60, 20, 410, 340);
 
 						try
 						{
@@ -578,10 +591,9 @@ namespace PASESA
 			if (graphType != GRAPH_TYPE.Measure)
 			{
 				detailsControl.Location = new Point((int)(baseDetailsPos * ratioWidth), 0);
-				// Height and Width are scaled from their current values, so each call multiplies
-				// them again unless both ratios are 1.
-				detailsControl.Height = (int)(detailsControl.Height * ratioHeight);
-				detailsControl.Width = (int)(detailsControl.Width * ratioWidth);
+				// Height and Width are scaled from the panel's size as created.
+				detailsControl.Height = (int)(baseDetailsSize.Height * ratioHeight);
+				detailsControl.Width = (int)(baseDetailsSize.Width * ratioWidth);
 				detailsControl.Visible = true;
 			}
 			else
@@ -664,7 +676,7 @@ namespace PASESA
 			{
 				font = new Font("MS UI Gothic", fontSize, GraphicsUnit.Pixel);
 				// 左下にタイトルを表示する
-				graphics.DrawString(title, font, Brushes.Black, size.Width * (float)ratioWidth, baseRectFBack.Bottom - size.Height * (float)ratioHeight);
+				graphics.DrawString(title, font, Brushes.Black, size.Width * (float)ratioWidth, (baseRectFBack.Bottom - size.Height) * (float)ratioHeight);
 				font.Dispose(); font = null;
 			}
 

@@ -32,6 +32,10 @@ namespace PASESA
         /// position scales with the width ratio.
         /// </summary>
         private const int baseDetailsPos = 540;
+        /// <summary>
+        /// Size of the details panel as created. OnPaintProc scales it by the ratios.
+        /// </summary>
+        private Size baseDetailsSize;
 
         private DetailsControl detailsControl;
         private PASESA_ViewModel resultData;
@@ -86,6 +90,7 @@ namespace PASESA
             resultData = src;
 
             detailsControl = new DetailsControl();
+            baseDetailsSize = detailsControl.Size;
             detailsControl.Location = new Point(baseDetailsPos, 0);
             detailsControl.VisibleABV = isABV;
             detailsControl.VisiblePWV = isPWV;
@@ -97,7 +102,7 @@ namespace PASESA
 
             // Runs OnPaint4, so each construction writes Main.png, Speed.png and Wave.png at
             // 2560x1183 into the working directory. Because that loop ends on Wave, graphType is
-            // Wave on return, and the base rectangles and font keep OnPaint4's values.
+            // Wave on return; the base size, rectangles and font are put back to the screen's.
             OnPaint4();
         }
 
@@ -428,6 +433,14 @@ namespace PASESA
                         graphics.PageUnit = GraphicsUnit.Pixel;
                         OnPaintProc(graphics, true, new Size((int)baseWidth, (int)baseHeight), ratio);
 
+                        // 操作画面用のパラメータに再設定
+                        baseHeight = 420;
+                        baseWidth = 770;
+                        font = 14.25F;
+
+                        baseRectFBack = new RectangleF(0, 0, 530, 420);
+                        baseRectFResult = new RectangleF(60, 20, 410, 340);  // グラフの表示領域
+
                         // サンプル画像を出力
                         try
                         {
@@ -463,6 +476,12 @@ namespace PASESA
             // the live measurement list and count are left as they are.
             SetData(resultData);
 
+            // The screen's base size and rectangles are kept and put back after drawing.
+            float svHeight = baseHeight;
+            float svWidth = baseWidth;
+            RectangleF svRectFBack = baseRectFBack;
+            RectangleF svRectFResult = baseRectFResult;
+
             baseHeight = bmp.Height;
             baseWidth = bmp.Width;
 
@@ -471,8 +490,6 @@ namespace PASESA
             // side. A 1000x600 bitmap gives (100, 30, 800, 480).
             baseRectFResult = new RectangleF((float)(baseWidth * 0.1), (float)(baseHeight * 0.05), (float)(baseWidth * 0.8), (float)(baseHeight * 0.8));  // グラフの表示領域
 
-            // Only the font is saved and restored here. The base size and rectangles keep this
-            // bitmap's values after return.
             float svsize = font;
             font = fh;
             // Text and legend scale relative to the 14.25 screen font. fh 28.5 gives 2.0.
@@ -497,6 +514,10 @@ namespace PASESA
                 }
             }
             font = svsize;
+            baseHeight = svHeight;
+            baseWidth = svWidth;
+            baseRectFBack = svRectFBack;
+            baseRectFResult = svRectFResult;
         }
 
         /// <summary>
@@ -516,8 +537,8 @@ namespace PASESA
             if (graphType != GRAPH_TYPE.Measure)
             {
                 detailsControl.Location = new Point((int)(baseDetailsPos * rateWidth), 0);
-                detailsControl.Height = (int)(detailsControl.Height * rateHeight);
-                detailsControl.Width = (int)(detailsControl.Width * rateWidth);
+                detailsControl.Height = (int)(baseDetailsSize.Height * rateHeight);
+                detailsControl.Width = (int)(baseDetailsSize.Width * rateWidth);
                 detailsControl.Visible = true;
             }
             else
@@ -615,7 +636,7 @@ namespace PASESA
             else
             {
                 font = new Font("MS UI Gothic", fontSize, GraphicsUnit.Pixel);
-                graphics.DrawString(graphName, font, Brushes.Black, sizeText.Width * (float)rateWidth, baseRectFBack.Bottom - sizeText.Height * (float)rateHeight);
+                graphics.DrawString(graphName, font, Brushes.Black, sizeText.Width * (float)rateWidth, (baseRectFBack.Bottom - sizeText.Height) * (float)rateHeight);
                 font.Dispose();
                 font = null;
             }
@@ -628,12 +649,12 @@ namespace PASESA
             // Unit labels are black in reports and blue on screen.
             SolidBrush brush = new SolidBrush(grp.Report ? Color.Black : Color.Blue);
             // The vertical cuff pressure label starts at the left edge, one third of the plot
-            // height above its bottom.
-            bs.DrawVerticalString(graphics, 0, baseRectFResult.Bottom - baseRectFResult.Height / 3, yName, font, brush);
+            // height above its bottom, scaled like the graph.
+            bs.DrawVerticalString(graphics, 0, (baseRectFResult.Bottom - baseRectFResult.Height / 3) * (float)rateHeight, yName, font, brush);
             Size sizeVerticalText = TextRenderer.MeasureText(graphics, yName2, font);
             // The second axis label is placed against the right edge by its measured height, since
             // it runs vertically. It is empty for Wave and Measure.
-            bs.DrawVerticalString(graphics, baseRectFBack.Right - sizeVerticalText.Height, baseRectFResult.Bottom - baseRectFResult.Height / 3, yName2, font, brush);
+            bs.DrawVerticalString(graphics, baseRectFBack.Right * (float)rateWidth - sizeVerticalText.Height, (baseRectFResult.Bottom - baseRectFResult.Height / 3) * (float)rateHeight, yName2, font, brush);
 
 
             if (graphType != GRAPH_TYPE.Measure)
@@ -644,11 +665,11 @@ namespace PASESA
 
                 if (graphType == GRAPH_TYPE.Wave)
                 {
-                    graphics.DrawString(xName, font, brush, baseRectFResult.Left + baseRectFResult.Width / 3 * (float)rateWidth, baseRectFBack.Bottom - sizeVerticalText.Height * 2 * (float)rateHeight);
+                    graphics.DrawString(xName, font, brush, (baseRectFResult.Left + baseRectFResult.Width / 3) * (float)rateWidth, (baseRectFBack.Bottom - sizeVerticalText.Height * 2) * (float)rateHeight);
                 }
                 else
                 {
-                    graphics.DrawString(xName, font, brush, baseRectFResult.Left + baseRectFResult.Width / 3 * (float)rateWidth, baseRectFBack.Bottom - sizeVerticalText.Height * 2 * (float)rateHeight);
+                    graphics.DrawString(xName, font, brush, (baseRectFResult.Left + baseRectFResult.Width / 3) * (float)rateWidth, (baseRectFBack.Bottom - sizeVerticalText.Height * 2) * (float)rateHeight);
                 }
                 
             }
@@ -656,7 +677,7 @@ namespace PASESA
             {
                 // The measurement view positions the time label from its own background rectangle
                 // and the first-measured cell height.
-                graphics.DrawString(xName, font, brush, baseRectFBackMeasure.Left + baseRectFBackMeasure.Width / 3 * (float)rateWidth, baseRectFBackMeasure.Bottom - sizeText.Height * 2 * (float)rateHeight);
+                graphics.DrawString(xName, font, brush, (baseRectFBackMeasure.Left + baseRectFBackMeasure.Width / 3) * (float)rateWidth, (baseRectFBackMeasure.Bottom - sizeText.Height * 2) * (float)rateHeight);
             }
             font.Dispose();
             font = null;
@@ -743,7 +764,7 @@ namespace PASESA
                     float pen = grp.penWave.Width;
                     grp.penWave.Width = 1.75f * raito;
                     graphics.DrawLine(grp.penWave, minX * (float)rateWidth, lineY * (float)rateHeight, (minX + width) * (float)rateWidth, lineY * (float)rateHeight);
-                    graphics.DrawString(targetStr, font, brush, (minX + width + spaceExp) * (float)rateWidth, minY2);
+                    graphics.DrawString(targetStr, font, brush, (minX + width + spaceExp) * (float)rateWidth, minY2 * (float)rateHeight);
                     grp.penWave.Width = pen;
                     if (graphType == GRAPH_TYPE.Main || graphType == GRAPH_TYPE.Speed)
                     {
@@ -768,7 +789,7 @@ namespace PASESA
                 bgBrush = null;
 
                 // 計測画面
-                graphics.DrawString(targetStr, font, brush, (minX + 5f + 30f + 3) * (float)rateWidth, 36);
+                graphics.DrawString(targetStr, font, brush, (minX + 5f + 30f + 3) * (float)rateWidth, 36 * (float)rateHeight);
                 graphics.DrawLine(grp.penPress, (minX + 5f) * (float)rateWidth, 40 * (float)rateHeight, (minX + 5f + 30f) * (float)rateWidth, 40 * (float)rateHeight);
             }
 

@@ -301,35 +301,38 @@ namespace PASESA
 				{
 					// 編集保存
 					if ( groupPageList.rootSelectCurrViewData.ID_Data != null &&
-						 groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey != 0 &&
-						 groupPageList.rootID_DataOwner.DataCon.EditSave( groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey,
-																		  sex, birthday, name, no, dataNo ) == true )
+						 groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey != 0 )
 					{
-						// After an edit the list is rebuilt, and the record is found again by
-						// name, birthday and sex. The first match in the limited view is saved,
-						// selected and shown on the root page.
-						groupPageList.rootSelectCurrViewData.Clear();
-
-						groupPageList.rootSelectCurrViewData.GetLimitView( groupPageList.rootID_DataOwner.DataCon.Datas,
-																		  groupPageList.list_limit );
-
-						foreach ( ID_Data idData in groupPageList.rootSelectCurrViewData.curr_IDListView.idDataView )
+						if ( groupPageList.rootID_DataOwner.DataCon.EditSave( groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey,
+																			  sex, birthday, name, no, dataNo ) == true )
 						{
-							if ( idData.UserName == name &&
-								 idData.Birthday == birthday &&
-								 idData.Sex == sex )
+							// After an edit the list is rebuilt, and the record is found again by
+							// name, birthday and sex. The first match in the limited view is saved,
+							// selected and shown on the root page.
+							groupPageList.rootSelectCurrViewData.Clear();
+
+							groupPageList.rootSelectCurrViewData.GetLimitView( groupPageList.rootID_DataOwner.DataCon.Datas,
+																			  groupPageList.list_limit );
+
+							foreach ( ID_Data idData in groupPageList.rootSelectCurrViewData.curr_IDListView.idDataView )
 							{
-								groupPageList.rootID_DataOwner.SaveAll();
+								if ( idData.UserName == name &&
+									 idData.Birthday == birthday &&
+									 idData.Sex == sex )
+								{
+									groupPageList.rootID_DataOwner.SaveAll();
 
-								groupPageList.rootSelectCurrViewData.SetID_Data( idData );
+									groupPageList.rootSelectCurrViewData.SetID_Data( idData );
 
-								groupPageList.SetRootSequence( 0, 0 );
+									groupPageList.SetRootSequence( 0, 0 );
 
-								return;
+									return;
+								}
 							}
 						}
 
-						// Reached when nothing in the limited view matches. The page stays open.
+						// Reached when the edit fails or nothing in the limited view matches. The page
+						// stays open and nothing is registered as new.
 						string msg		= string.Format( "該当IDは編集することができません。再起動後再度編集を実行してください。" );
 
 						WpfMessageBox.Show("確認", msg, MessageBoxButton.OK, MessageBoxImage.Warning);

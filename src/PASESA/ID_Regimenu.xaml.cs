@@ -245,11 +245,12 @@ namespace PASESA
                                     return;
                                 }
                             }
-                            string mess2 = string.Format("該当IDは編集することができません。再起動後再度編集を実行してください。");
-                            WpfMessageBox.Show("確認", mess2, MessageBoxButton.OK,
-                                MessageBoxImage.Warning);
-                            return;
                         }
+                        // A failed edit is reported too; it is never registered as a new user.
+                        string mess2 = string.Format("該当IDは編集することができません。再起動後再度編集を実行してください。");
+                        WpfMessageBox.Show("確認", mess2, MessageBoxButton.OK,
+                            MessageBoxImage.Warning);
+                        return;
                     }
                     // AddUserSave returns 0 when the user is added and -2 when the registration
                     // limit is reached. Every other nonzero result is reported with the duplicate

@@ -192,9 +192,11 @@ namespace PASESA
 				// ユーザを指定していない時はクリアして修正して表示する
 				if ( listview.SelectedItems.Count != 0 )
 				{
-					// Without a selection, the registration page opens with whatever the view data
-					// already holds.
 					groupPageList.rootSelectCurrViewData.SetID_Data( (ID_Data)listview.SelectedItem );
+				}
+				else
+				{
+					groupPageList.rootSelectCurrViewData.Clear();
 				}
 
 				groupPageList.SetSequence( 1 );

@@ -135,11 +135,14 @@ namespace PASESA
         {
             if (this.groupPageList != null)
             {
-                // With nothing selected, this still opens the registration page, using whatever
-                // data is already selected.
+                // With nothing selected, this still opens the registration page, cleared.
                 if (this.listview.SelectedItems.Count != 0)
                 {
                     this.groupPageList.rootSelectCurrViewData.SetID_Data((ID_Data)this.listview.SelectedItem);
+                }
+                else
+                {
+                    this.groupPageList.rootSelectCurrViewData.Clear();
                 }
                 this.groupPageList.SetSequence(1);
             }

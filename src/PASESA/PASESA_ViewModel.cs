@@ -1256,7 +1256,7 @@ namespace PASESA
 				{
 					return;
 				}
-				curr_DeviceSetting.DataHistoryDeletionEnable = value;
+				curr_DeviceSetting.DataHistoryDeletionEnable = !value;
 			}
 		}
 
@@ -1298,7 +1298,7 @@ namespace PASESA
 				{
 					return;
 				}
-				curr_DeviceSetting.IdDeletionEnable = value;
+				curr_DeviceSetting.IdDeletionEnable = !value;
 			}
 		}
 
@@ -1654,7 +1654,12 @@ namespace PASESA
 								Int32 setDay;
 								bool setDayRes = Int32.TryParse(Birthday.Substring(6, 2), out setDay);
 								// Each stored birthday is parsed with Int32.Parse at the yyyyMMdd
-								// positions, so it must hold digits there.
+								// positions, so it must hold digits there. One that is empty or
+								// shorter cannot match and is skipped.
+								if (onedata.Birthday == null || onedata.Birthday.Length < 8)
+								{
+									continue;
+								}
 								if (Int32.Parse(onedata.Birthday.Substring(0, 4)) == setYear)
 								{
 									year_NG= true;

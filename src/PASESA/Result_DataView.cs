@@ -688,8 +688,8 @@ namespace PASESA
 
         /// <summary>
         /// The age passed to CalcVascularAge is the patient's age on the measurement date. The
-        /// birthday comes only from DataBase[0]. When the birthday is empty or the computed age is
-        /// negative, an empty age string is passed instead.
+        /// birthday comes only from DataBase[0]. When DataBase is empty, the birthday is empty or
+        /// the computed age is negative, an empty age string is passed instead.
         /// </summary>
         [XmlIgnore]
         public UInt16 VascularAge
@@ -711,9 +711,9 @@ namespace PASESA
                 UInt16 nVal = 0;
                 if (part_data == null) return nVal;
                 if (part_data.StandardData == null) return nVal;
-                // Reads DataBase[0] outside the try above, so only DataLast is checked for
-                // emptiness before this index.
-                if (DataBase[0].Birthday == "")
+                // With DataBase empty (DataLast may still hold older readings), no birthday is
+                // known, as when it is empty.
+                if (DataBase.Count == 0 || DataBase[0].Birthday == "")
                 {
                     nVal = (UInt16)part_data.StandardData.CalcVascularAge("", part_data.StandardData.SystolicBloodPressure.ToString(), part_data.StandardData.Avi.ToString());
                 }
@@ -764,7 +764,7 @@ namespace PASESA
                 if (part_data == null) return nVal;
                 if (part_data.StandardData == null) return nVal;
 
-                if (DataBase[0].Birthday == "")
+                if (DataBase.Count == 0 || DataBase[0].Birthday == "")
                 {
                     nVal = (UInt16)part_data.StandardData.CalcVascularAge("", part_data.StandardData.SystolicBloodPressure.ToString(), part_data.StandardData.Avi.ToString());
                 }

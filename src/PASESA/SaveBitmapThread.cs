@@ -110,7 +110,15 @@ namespace PASESA
                                     }
                                 }
 
-                                doc.Save(single.save_main_fullpath);
+                                // A PDF that cannot be saved is skipped; its bitmap copy is still
+                                // released and the remaining items are written.
+                                try
+                                {
+                                    doc.Save(single.save_main_fullpath);
+                                }
+                                catch
+                                {
+                                }
                             }
 
 

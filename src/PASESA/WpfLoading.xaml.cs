@@ -17,8 +17,6 @@ namespace PASESA
         public WpfLoading()
         {
             this.InitializeComponent();
-            // Each new instance clears the shared field, including the one ExShow creates.
-            _messageBox = null;
         }
 
         public void ExShow()

@@ -634,6 +634,7 @@ namespace PASESA
 					y = marginT + (int)(86 * dif2.LogPixelH);
 				}
 				CalcDrawArea(new Size(width, height), new Size(bmp.Width, bmp.Height), ref pixelOffsetPoint, ref pixelOffsetSize);
+				rcSrc = new Rectangle(0, 0, bmp.Width, bmp.Height);
 				rcDst = new Rectangle(x + pixelOffsetPoint.X, y + pixelOffsetPoint.Y, pixelOffsetSize.Width, pixelOffsetSize.Height);
 				g.DrawImage(bmp, rcDst, rcSrc, GraphicsUnit.Pixel);
 				bmp.Dispose();
@@ -651,6 +652,7 @@ namespace PASESA
 					y = marginT + (int)(139 * dif2.LogPixelH);
 				}
 				CalcDrawArea(new Size(width, height), new Size(bmp.Width, bmp.Height), ref pixelOffsetPoint, ref pixelOffsetSize);
+				rcSrc = new Rectangle(0, 0, bmp.Width, bmp.Height);
 				rcDst = new Rectangle(x + pixelOffsetPoint.X, y + pixelOffsetPoint.Y, pixelOffsetSize.Width, pixelOffsetSize.Height);
 				g.DrawImage(bmp, rcDst, rcSrc, GraphicsUnit.Pixel);
 				bmp.Dispose();

@@ -679,6 +679,7 @@ namespace PASESA {
                     y = py + (int)(86 * dif2.LogPixelH);
                 }
                 CalcDrawArea(new System.Drawing.Size(bw, bh), new System.Drawing.Size(bmpSpeed.Width, bmpSpeed.Height), ref loc, ref dstsz);
+                srcBP = new Rectangle(0, 0, bmpSpeed.Width, bmpSpeed.Height);
                 dstBP = new Rectangle(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
                 g.DrawImage(bmpSpeed, dstBP, srcBP, GraphicsUnit.Pixel);
                 bmpSpeed.Dispose();
@@ -699,6 +700,7 @@ namespace PASESA {
                     y = py + (int)(139 * dif2.LogPixelH);
                 }
                 CalcDrawArea(new System.Drawing.Size(bw, bh), new System.Drawing.Size(bmpWave.Width, bmpWave.Height), ref loc, ref dstsz);
+                srcBP = new Rectangle(0, 0, bmpWave.Width, bmpWave.Height);
                 dstBP = new Rectangle(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
                 g.DrawImage(bmpWave, dstBP, srcBP, GraphicsUnit.Pixel);
                 bmpWave.Dispose();
@@ -1299,6 +1301,7 @@ namespace PASESA {
                     y = py + (int)(86 * dif2.LogPixelH);
                 }
                 CalcDrawArea(new System.Drawing.Size(bw, bh), new System.Drawing.Size(bmpSpeed.Width, bmpSpeed.Height), ref loc, ref dstsz);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpSpeed.Width, bmpSpeed.Height);
                 dstBP = new PdfSharp.Drawing.XRect(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
                 g.DrawImage(ToXImage(bmpSpeed), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpSpeed.Dispose();
@@ -1319,6 +1322,7 @@ namespace PASESA {
                     y = py + (int)(139 * dif2.LogPixelH);
                 }
                 CalcDrawArea(new System.Drawing.Size(bw, bh), new System.Drawing.Size(bmpWave.Width, bmpWave.Height), ref loc, ref dstsz);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpWave.Width, bmpWave.Height);
                 dstBP = new PdfSharp.Drawing.XRect(x + loc.X, y + loc.Y, dstsz.Width, dstsz.Height);
                 g.DrawImage(ToXImage(bmpWave), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
                 bmpWave.Dispose();

@@ -64,6 +64,19 @@ namespace PASESA.Tests
             Assert.Equal(0UL, view.GetDataBaseLastDataSec());
         }
 
+        [Fact]
+        public void VascularAge_WithDataBaseEmptiedAndOlderReadingsLeft_IsTakenWithoutBirthday()
+        {
+            // BaseSet が空の DataBase を作っても DataLast には前の測定が残る
+            Result_DataView view = new Result_DataView();
+            view.DataLast.Add(Reading(100, false));
+            view.DataLast.Add(Reading(200, false));
+
+            ushort expected = (ushort)view.DataLast[1].data.StandardData.CalcVascularAge("", "120", "20");
+            Assert.Equal(expected, view.VascularAge);
+            Assert.Equal(expected, view.VascularAgePrev);
+        }
+
         [Theory]
         [InlineData(0UL, 0UL, new ulong[] { 100, 200, 400 })]
         [InlineData(0UL, 200UL, new ulong[] { 200, 400 })]

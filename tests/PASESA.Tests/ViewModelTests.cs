@@ -53,6 +53,11 @@ namespace PASESA.Tests
             Assert.Equal(new[] { "イチ", "ニ" }, Listed(vm));
             vm.GetFindBirthdayLimitView(People(), 1, "19500101");
             Assert.Equal(new[] { "イチ" }, Listed(vm));
+            // 生年月日が空の登録があっても検索は続く
+            List<ID_Datas> withEmptyBirthday = People();
+            withEmptyBirthday[0].idData[0].Birthday = "";
+            vm.GetFindBirthdayLimitView(withEmptyBirthday, 5000, "19500101");
+            Assert.Equal(new[] { "ニ" }, Listed(vm));
         }
 
         [Fact]
