@@ -208,7 +208,8 @@ namespace PASESA
                         DateTime td = new DateTime(2000, 1, 1).AddSeconds(r.StandardData._UpdateRegSec);
                         age = GetAge(String2DateTime(data.Birthday), td);
                         string bday = data.GetBirthday;
-                        string name = data.UserName;
+                        // The name is quoted, so a comma or quote in it keeps the columns.
+                        string name = "\"" + data.UserName.Replace("\"", "\"\"") + "\"";
                         string regsec = td.ToString("yyyy/MM/dd HH:mm");
                         ushort dispVium = r.StandardData.SystolicBloodPressure;   //最高血圧
                         ushort dispVib = r.StandardData.DiastolicPressure;   //最低血圧
@@ -270,10 +271,13 @@ namespace PASESA
             e.Handled = true;
 
             // A parent control swallows touch moves until its first move, after which the handler
-            // removes itself.
+            // removes itself. One left from a tap without a move is taken off first.
             Control parentControl = FindParent<Control>(control);
             if (parentControl != null)
+            {
+                parentControl.PreviewTouchMove -= new EventHandler<TouchEventArgs>(this.control_PreviewTouchMove);
                 parentControl.PreviewTouchMove += new EventHandler<TouchEventArgs>(this.control_PreviewTouchMove);
+            }
         }
 
         private void Button_TouchUp(object sender, TouchEventArgs e)

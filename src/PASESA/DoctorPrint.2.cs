@@ -152,11 +152,13 @@ namespace PASESA
 				float paddingX = (float)106;
 				float endX = (float)(106 + 661);
 				g.DrawLine(p, new PointF(paddingX, y), new PointF(endX, y));
+				p.Dispose();
 			}
 			g.Dispose();
 			string fileName = "APIlevel.png";
 			fileName = Path.Combine(Directory.GetCurrentDirectory(), fileName);
 			imgGraph.Save(fileName, System.Drawing.Imaging.ImageFormat.Png);
+			imgGraph.Dispose();
 		}
 		#endregion
 

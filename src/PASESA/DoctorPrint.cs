@@ -179,6 +179,7 @@ namespace PASESA
                 // scale.
                 float eX = 767.0f;
                 g.DrawLine(oPen, new PointF(sX,cY),new PointF(eX,cY));
+                oPen.Dispose();
             }
 
             g.Dispose();
@@ -186,6 +187,7 @@ namespace PASESA
             // The file name is fixed, so each call overwrites the image from the previous one.
             string filepath = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "AVIlevel.png");
             imagePath.Save(filepath, System.Drawing.Imaging.ImageFormat.Png);
+            imagePath.Dispose();
         }
 
         private void CreateApiGraphImage(PASESA_ViewModel src)
@@ -211,12 +213,14 @@ namespace PASESA
                 float sX = 106.0f;
                 float eX = 767.0f;
                 g.DrawLine(oPen, new PointF(sX, cY), new PointF(eX, cY));
+                oPen.Dispose();
             }
 
             g.Dispose();
 
             string filepath = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "APIlevel.png");
             imagePath.Save(filepath, System.Drawing.Imaging.ImageFormat.Png);
+            imagePath.Dispose();
         }
 
         private void FillCircle(Graphics g, Brush brush, float x, float y, float r)

@@ -240,7 +240,10 @@ namespace PASESA
                 }
 
                 graphics.SmoothingMode = SmoothingMode.Default;
-                graphics.DrawRectangle(new Pen(Color.Black, (float)(1.2f * RatioFont)), rectF.X, rectF.Y, rectF.Width, rectF.Height);
+                using (Pen framePen = new Pen(Color.Black, (float)(1.2f * RatioFont)))
+                {
+                    graphics.DrawRectangle(framePen, rectF.X, rectF.Y, rectF.Width, rectF.Height);
+                }
             }
             catch (Exception e)
             {
@@ -292,7 +295,10 @@ namespace PASESA
                 }
 
                 graphics.SmoothingMode = SmoothingMode.Default;
-                graphics.DrawRectangle(new Pen(Color.Black, 1.2f), rectF.X, rectF.Y, rectF.Width, rectF.Height);
+                using (Pen framePen = new Pen(Color.Black, 1.2f))
+                {
+                    graphics.DrawRectangle(framePen, rectF.X, rectF.Y, rectF.Width, rectF.Height);
+                }
             }
             catch (Exception e)
             {
@@ -1007,9 +1013,13 @@ namespace PASESA
         private float GetMaxMin(List<CPil> list, int cnt, bool isMax)
         {
             // Linearly interpolates the X where the pressure crosses the Max/Min threshold,
-            // between samples cnt-1 and cnt. If the two CPbase values are equal the divisor is
-            // zero and the float result is Infinity or NaN.
+            // between samples cnt-1 and cnt. If the two CPbase values are equal there is nothing
+            // to interpolate, and the X of sample cnt-1 is used.
             float subPressDivision10 = (list[cnt - 1].CPbase - list[cnt].CPbase) / (float)10.0;
+            if (subPressDivision10 == 0)
+            {
+                return resultGraph.PointPress[cnt - 1].X;
+            }
             int maxMinPress = (isMax) ? resultGraph.MaxPress : resultGraph.MinPress;
             float subRatio = (list[cnt - 1].CPbase - maxMinPress) / (float)10.0;
             float diffX = resultGraph.PointPress[cnt].X - resultGraph.PointPress[cnt - 1].X;
@@ -1053,7 +1063,8 @@ namespace PASESA
                 float maxWave = (list[posEnd - 1].CPbase > maxLineWave) ? maxLineWave : list[posEnd - 1].CPbase;
 
                 //傾きの計算
-                float grad = ((minWave - maxWave) / (minTime - maxTime2)) * 100;
+                // A single point has no slope.
+                float grad = (minTime == maxTime2) ? 0 : ((minWave - maxWave) / (minTime - maxTime2)) * 100;
                 grad = Math.Abs(grad);
 
                 //補正
@@ -1119,7 +1130,10 @@ namespace PASESA
             SizeF dstr = TextRenderer.MeasureText(graphics, symbol, fnt);
             // The symbol is centred on X using its measured width. Its colour comes from the
             // series.
-            graphics.DrawString(symbol, fnt, new SolidBrush(type), data.X - (dstr.Width / 2) + 1, data.Y + 1, fmt);
+            using (SolidBrush brush = new SolidBrush(type))
+            {
+                graphics.DrawString(symbol, fnt, brush, data.X - (dstr.Width / 2) + 1, data.Y + 1, fmt);
+            }
         }
 
         /// <summary>

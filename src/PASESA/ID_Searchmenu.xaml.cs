@@ -304,11 +304,12 @@ namespace PASESA
             e.Handled = true;
 
             // The ancestor's move handler removes itself on the first move, so each touch-down
-            // adds it for one move only.
+            // adds it for one move only; one left from a tap without a move is taken off first.
             Control ctrl = this.FindParent<Control>(esender);
             if (ctrl != null)
             {
                 //ListViewの親要素にイベントハンドラを追加
+                ctrl.PreviewTouchMove -= this.control_PreviewTouchMove;
                 ctrl.PreviewTouchMove += this.control_PreviewTouchMove;
             }
 

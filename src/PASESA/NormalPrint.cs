@@ -91,12 +91,14 @@ namespace PASESA
                 float PX1 = 106.0f;
                 float PX2 = 767.0f;
                 g.DrawLine(p, new PointF(PX1, py), new PointF(PX2, py));
+                p.Dispose();
             }
             g.Dispose();
             // The marked chart is written to the working directory under a fixed name, so each
             // call overwrites the previous patient's image.
             string imgPath = Path.Combine(Directory.GetCurrentDirectory(), "AVIlevel.png");
             img.Save(imgPath, ImageFormat.Png);
+            img.Dispose();
 
         }
         /// <summary>
@@ -123,10 +125,12 @@ namespace PASESA
                 float PX1 = 106.0f;
                 float PX2 = 767.0f;
                 g.DrawLine(p, new PointF(PX1, py), new PointF(PX2, py));
+                p.Dispose();
             }
             g.Dispose();
             string imgPath = Path.Combine(Directory.GetCurrentDirectory(), "APIlevel.png");
             img.Save(imgPath, ImageFormat.Png);
+            img.Dispose();
         }
         /// <summary>
         /// 円状グラフを作成する

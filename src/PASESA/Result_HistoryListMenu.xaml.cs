@@ -248,10 +248,12 @@ namespace PASESA
             e.Handled = true;
 
             // The move blocker goes on the nearest ancestor Control, such as the ListView's scroll
-            // host, so a drag does not scroll.
+            // host, so a drag does not scroll. One left from a tap without a move is taken off
+            // first, so they do not pile up.
             System.Windows.Controls.Control parent = FindParent<System.Windows.Controls.Control>(button);
             if (parent != null)
             {
+                parent.PreviewTouchMove -= new EventHandler<TouchEventArgs>(control_PreviewTouchMove);
                 parent.PreviewTouchMove += new EventHandler<TouchEventArgs>(control_PreviewTouchMove);
             }
         }

@@ -434,6 +434,9 @@ namespace PASESA
             PulPen.Dispose();
             ApiPen.Dispose();
             AviPen.Dispose();
+            path1.Dispose();
+            path2.Dispose();
+            oldRegion.Dispose();
         }
 
         private void DrawBase(Graphics g, int BmpWidth, int BmpHeight, string LastDate)

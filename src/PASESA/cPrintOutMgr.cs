@@ -1742,13 +1742,13 @@ namespace PASESA {
 
         /// <summary>
         /// Fits src inside area, keeps its aspect ratio and centres it on the other axis. An image
-        /// wider than high is scaled to the full area width; a portrait or square one is scaled to
-        /// the full area height. Example: area 950 × 460 and image 1200 × 400 give rate 0.7917, dst
-        /// 950 × 316 and location (0, 72). The src width and height must be nonzero.
+        /// wider in proportion than the area is scaled to the full area width; any other is scaled
+        /// to the full area height. Example: area 950 × 460 and image 1200 × 400 give rate 0.7917,
+        /// dst 950 × 316 and location (0, 72). The src width and height must be nonzero.
         /// </summary>
         private void CalcDrawArea(System.Drawing.Size area, System.Drawing.Size src, ref System.Drawing.Point location, ref System.Drawing.Size dst)
         {
-            if (src.Width > src.Height) //横
+            if ((float)src.Width / src.Height > (float)area.Width / area.Height) //横
             {
                 float rate = (float)area.Width / (float)src.Width;
                 dst.Width = area.Width;
