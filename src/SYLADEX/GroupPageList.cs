@@ -267,9 +267,9 @@ namespace SYLADEX
 
             lock (sequenceLock)
             {
-                // The local counter always restarts at 0, whatever sequence is requested. Only the
-                // root scenario receives the requested values.
-                g_sequence = 0;
+                // The local counter takes the requested page when it is this group's own, and
+                // restarts at 0 when another group is shown.
+                g_sequence = (sequence == g_rootPageNo) ? children_sequence : 0;
             }
 
 
