@@ -75,15 +75,22 @@ namespace PASESA.Tests
             return raw;
         }
 
-        [Fact]
-        public void RebuildSkipsDamagedFilesAndKeepsTheRest()
+        private static ID_Data RegisterWithOneResult(out Result_DataOwner results)
         {
             var ids = new ID_DataOwner();
             ids.LoadAll();
             ID_Data id = Register(ids, "サトウハナコ");
-            var results = new Result_DataOwner();
+            results = new Result_DataOwner();
             results.LoadAll();
             Assert.Equal(0, results.AddDataSave(Raw(128), id));
+            return id;
+        }
+
+        [Fact]
+        public void RebuildSkipsDamagedFilesAndKeepsTheRest()
+        {
+            Result_DataOwner results;
+            ID_Data id = RegisterWithOneResult(out results);
             // 読めないファイルは索引の件数とも合わないので、読み込みのたびに作り直しになる
             File.WriteAllText(Support.CreateDir("DATA\\ID") + "damaged.ID19V1BIN", "damaged");
             File.WriteAllText(Support.CreateDir("DATA\\RESULT") + "damaged.DATA19V1BIN", "damaged");
@@ -99,12 +106,8 @@ namespace PASESA.Tests
         [Fact]
         public void ResultIsNotAddedOverAPersonsFileThatFailsToLoad()
         {
-            var ids = new ID_DataOwner();
-            ids.LoadAll();
-            ID_Data id = Register(ids, "サトウハナコ");
-            var results = new Result_DataOwner();
-            results.LoadAll();
-            Assert.Equal(0, results.AddDataSave(Raw(128), id));
+            Result_DataOwner results;
+            ID_Data id = RegisterWithOneResult(out results);
             string path = Support.CreateDir("DATA\\RESULT") + string.Format("{0:X8}_{1:X8}.DATA19V1BIN", id.AssignedServerNo, id.UserPrimaryKey);
             File.WriteAllText(path, "damaged");
 
