@@ -38,6 +38,14 @@ namespace PASESA.Tests
                 // 詳細欄は 770x420 の画面基準で 540 の位置
                 Assert.Equal((int)(540 * 700 / 770f), details.Left);
                 Assert.Equal(first, details.Size);
+
+                // 印刷用の OnPaint5 のあとも画面の基準のまま
+                using (var report = new Bitmap(1000, 600))
+                {
+                    graph.OnPaint5(GRAPH_TYPE.Main, report, 28.5f);
+                }
+                graph.DrawToBitmap(bitmap, new Rectangle(0, 0, 700, 400));
+                Assert.Equal((int)(540 * 700 / 770f), details.Left);
             }
         }
     }
