@@ -68,13 +68,13 @@ namespace SettingLoader
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(PASESA.DeviceSetting));
                 using (SymmetricAlgorithm cryptAlgorithm = new RijndaelManaged())
                 {
-                    byte[] passwordBytes; //key
-                    byte[] perm; //iv / salt
+                    byte[] bKey;
+                    byte[] bIv;
 
                     //暗号化のキー・暗号化のiV値を生成(Rijndael)
-                    GenerateKeyFromPassword(CKEY, cryptAlgorithm.KeySize, out passwordBytes, cryptAlgorithm.BlockSize, out perm);
-                    cryptAlgorithm.Key = passwordBytes;
-                    cryptAlgorithm.IV = perm;
+                    GenerateKeyFromPassword(CKEY, cryptAlgorithm.KeySize, out bKey, cryptAlgorithm.BlockSize, out bIv);
+                    cryptAlgorithm.Key = bKey;
+                    cryptAlgorithm.IV = bIv;
                     ICryptoTransform encryptor = cryptAlgorithm.CreateEncryptor();
                     using (FileStream fs = new FileStream(ps, FileMode.Create))
                     using (CryptoStream cs = new CryptoStream(fs, encryptor, CryptoStreamMode.Write))
@@ -100,13 +100,13 @@ namespace SettingLoader
             //暗号化されていないSettingファイルを取得する
             try
             {
-                XmlSerializer xmlSerializer2 = new XmlSerializer(typeof(PASESA.DeviceSetting));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(PASESA.DeviceSetting));
                 using (StreamReader sr = new StreamReader(ps, new UTF8Encoding(false)))
                 {
                     //読み込んだ際にPointerを初期化して、内容をゼロにしておく
                     BaseDeviceSetting = null;
                     BaseDeviceSetting = new PASESA.DeviceSetting();
-                    BaseDeviceSetting = (PASESA.DeviceSetting)xmlSerializer2.Deserialize(sr);
+                    BaseDeviceSetting = (PASESA.DeviceSetting)xmlSerializer.Deserialize(sr);
                 }
                 return true;
             }
@@ -132,24 +132,24 @@ namespace SettingLoader
             {
                 using (SymmetricAlgorithm cryptAlgorithm = new RijndaelManaged())
                 {
-                    byte[] passwordBytes; //key
-                    byte[] perm; //iv / salt
+                    byte[] bKey;
+                    byte[] bIv;
                     //暗号化のキー・暗号化のiV値を生成(Rijndael)
-                    GenerateKeyFromPassword(CKEY, cryptAlgorithm.KeySize, out passwordBytes, cryptAlgorithm.BlockSize, out perm);
-                    cryptAlgorithm.Key = passwordBytes;
-                    cryptAlgorithm.IV = perm;
+                    GenerateKeyFromPassword(CKEY, cryptAlgorithm.KeySize, out bKey, cryptAlgorithm.BlockSize, out bIv);
+                    cryptAlgorithm.Key = bKey;
+                    cryptAlgorithm.IV = bIv;
                     ICryptoTransform decryptor = cryptAlgorithm.CreateDecryptor();
 
 
                     using (FileStream fs = new FileStream(ps, FileMode.Open))
                     {
-                        XmlSerializer xmlSerializer2 = new XmlSerializer(typeof(PASESA.DeviceSetting));
+                        XmlSerializer xmlSerializer = new XmlSerializer(typeof(PASESA.DeviceSetting));
                         using (CryptoStream cs = new CryptoStream(fs, decryptor, CryptoStreamMode.Read))
                         {
                             //読み込んだ際にPointerを初期化して、内容をゼロにしておく
                             BaseDeviceSetting = null;
                             BaseDeviceSetting = new PASESA.DeviceSetting();
-                            BaseDeviceSetting = (PASESA.DeviceSetting)xmlSerializer2.Deserialize(cs);
+                            BaseDeviceSetting = (PASESA.DeviceSetting)xmlSerializer.Deserialize(cs);
                         }
                     }
                 }

@@ -191,13 +191,13 @@ namespace SettingLoader
 
                         sa.Key = bKey;  //'--20200107
                         sa.IV = bIv;    //'--20200107
-                        ICryptoTransform encryptor = sa.CreateDecryptor();
+                        ICryptoTransform decryptor = sa.CreateDecryptor();
 
                         // A missing file throws here and is retried.
                         using (System.IO.FileStream rd = new System.IO.FileStream(loadpath, System.IO.FileMode.Open))
                         {
                             XmlSerializer seriaizer = new XmlSerializer(typeof(ID_Datas));
-                            using (CryptoStream cs = new CryptoStream(rd, encryptor, CryptoStreamMode.Read))
+                            using (CryptoStream cs = new CryptoStream(rd, decryptor, CryptoStreamMode.Read))
                             {
                                 BaseID_Datas = null;
                                 BaseID_Datas = new ID_Datas();

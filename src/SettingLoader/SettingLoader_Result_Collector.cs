@@ -251,12 +251,12 @@ namespace SettingLoader
 
                     sa.Key = bKey;  //'--20200107
                     sa.IV = bIv;    //'--20200107
-                    ICryptoTransform encryptor = sa.CreateDecryptor();
+                    ICryptoTransform decryptor = sa.CreateDecryptor();
 
                     using (System.IO.FileStream rd = new System.IO.FileStream(loadpath, System.IO.FileMode.Open))
                     {
                         XmlSerializer seriaizer = new XmlSerializer(typeof(Result_Collector));
-                        using (CryptoStream cs = new CryptoStream(rd, encryptor, CryptoStreamMode.Read))
+                        using (CryptoStream cs = new CryptoStream(rd, decryptor, CryptoStreamMode.Read))
                         {
                             BaseResult_Collector = null;
                             BaseResult_Collector = new Result_Collector();

@@ -199,14 +199,14 @@ namespace SettingLoader
 
                         sa.Key = bKey;  //'--20200107
                         sa.IV = bIv;    //'--20200107
-                        ICryptoTransform encryptor = sa.CreateDecryptor();
+                        ICryptoTransform decryptor = sa.CreateDecryptor();
 
                         // FileMode.Open throws when the file is missing, which is then logged and
                         // retried.
                         using (System.IO.FileStream rd = new System.IO.FileStream(loadpath, System.IO.FileMode.Open))
                         {
                             XmlSerializer seriaizer = new XmlSerializer(typeof(Result_Datas));
-                            using (CryptoStream cs = new CryptoStream(rd, encryptor, CryptoStreamMode.Read))
+                            using (CryptoStream cs = new CryptoStream(rd, decryptor, CryptoStreamMode.Read))
                             {
                                 BaseResult_Datas = null;
                                 BaseResult_Datas = new Result_Datas();
