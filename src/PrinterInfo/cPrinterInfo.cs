@@ -134,10 +134,9 @@ namespace PrinterInfo
 
                 // The rotated left margin comes from the driver's Y margin.
                 HardMarginX = pd.DefaultPageSettings.HardMarginY * 0.254d;
-                double HardMarginXTemp = pd.DefaultPageSettings.HardMarginX * 0.254d;
                 // The top margin is derived as whatever is left after the opposite margin and the
                 // printable height. For example, 210 − 5 − 198 = 7 mm.
-                HardMarginY = PaperHeight - HardMarginXTemp - PrintRangeHeight;
+                HardMarginY = PaperHeight - pd.DefaultPageSettings.HardMarginX * 0.254d - PrintRangeHeight;
             }
  
             // 用紙ドット(bounds : Inchunit : 0.01inch)
