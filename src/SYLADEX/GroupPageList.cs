@@ -176,7 +176,7 @@ namespace SYLADEX
             var Ucount = rootResult_DataOwner.GetItemUserCount();
             for (int i = 0; i < Ucount; i++)
             {
-                var itemUser = rootResult_DataOwner.GetItemUserIndex(i);
+                rootResult_DataOwner.GetItemUserIndex(i);
             }
             return false;
         }
