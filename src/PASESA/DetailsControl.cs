@@ -35,7 +35,7 @@ namespace PASESA
         {
             get
             {
-                return new Size(300, 450);
+                return new Size((int)MAXIMUM_DETAILS.Width, (int)MAXIMUM_DETAILS.Height);
             }
         }
         /// <summary>
@@ -45,7 +45,7 @@ namespace PASESA
         {
             get
             {
-                return new Size(200, 350);
+                return new Size((int)MINIMUM_DETAILS.Width, (int)MINIMUM_DETAILS.Height);
             }
         }
         #endregion

@@ -52,7 +52,7 @@ namespace PASESA
 		{
 			get
 			{
-				return new Size(800, 500);
+				return new Size((int)MAXIMUM_GRAPH.Width, (int)MAXIMUM_GRAPH.Height);
 			}
 		}
 
@@ -60,7 +60,7 @@ namespace PASESA
 		{
 			get
 			{
-				return new Size(600, 350);
+				return new Size((int)MINIMUM_GRAPH.Width, (int)MINIMUM_GRAPH.Height);
 			}
 		}
 

@@ -68,11 +68,11 @@ namespace PASESA
         /// </summary>
         public override System.Drawing.Size MaximumSize
         {
-            get { return new System.Drawing.Size(800, 500); }
+            get { return new System.Drawing.Size((int)MAXIMUM_GRAPH.Width, (int)MAXIMUM_GRAPH.Height); }
         }
         public override System.Drawing.Size MinimumSize
         {
-            get { return new System.Drawing.Size(600, 350); }
+            get { return new System.Drawing.Size((int)MINIMUM_GRAPH.Width, (int)MINIMUM_GRAPH.Height); }
         }
         private List<CPil> listGraph;           // グラフ表示用リスト
         private List<CPil> listMeasure;         // 計測表示時に利用するリスト
