@@ -56,10 +56,10 @@ namespace PASESA
             }
             x = x - (bitmapDot.Width / 2f);
 
-            if ((float)pasesa_currview.Avi != 0)
+            if (pasesa_currview.Avi != 0)
             {
                 float j;
-                j = (float)pasesa_currview.Avi * (float)-7.2 + 489;
+                j = pasesa_currview.Avi * (float)-7.2 + 489;
 
                 if(j > 488)
                 {

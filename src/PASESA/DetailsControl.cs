@@ -197,7 +197,7 @@ namespace PASESA
         {
             PointF ptfDetails = new PointF(pointFDetails.X, pointFDetails.Y);
             ptfDetails.X += (sizeFDetails.Width + pointFDetailsPosi.X) * (index % 2);
-            ptfDetails.Y += (sizeFDetails.Height + pointFDetailsPosi.Y) * (int)(index / 2);
+            ptfDetails.Y += (sizeFDetails.Height + pointFDetailsPosi.Y) * (index / 2);
 
             RectangleF rectF = new RectangleF(ptfDetails, sizeFDetails);
 

@@ -92,10 +92,10 @@ namespace PASESA
 			Bitmap imgGraph = PASESA.Properties.Resources.AVIlevel2;
 			Graphics g = Graphics.FromImage(imgGraph);
 			// 健康年齢によってマーカーのx位置を変える
-			float x = (float)(96 + src.GetAge * 6.61f);
+			float x = 96 + src.GetAge * 6.61f;
 			// x is 96 + age * 6.61 and y is 484 - Avi * 7.0819674, in image pixels. Age 50 with
 			// Avi 20 gives about (426.5, 342.4).
-			float y = (float)(484 - src.Avi * 7.0819674f);
+			float y = 484 - src.Avi * 7.0819674f;
 			// With age 0, a horizontal line from x 106 to 767 at the value's height is drawn
 			// instead of a marker.
 			if (src.GetAge != 0)
@@ -136,10 +136,10 @@ namespace PASESA
 			Bitmap imgGraph = PASESA.Properties.Resources.APIlevel2;
 			Graphics g = Graphics.FromImage(imgGraph);
 			// 健康年齢によってマーカーのx位置を変える
-			float x = (float)(96 + src.GetAge * 6.61f);
+			float x = 96 + src.GetAge * 6.61f;
 			// Same scale as the AVI chart but with a baseline of 482, so Api 20 gives a y of about
 			// 340.4.
-			float y = (float)(482 - src.Api * 7.0819674f);
+			float y = 482 - src.Api * 7.0819674f;
 			if (src.GetAge != 0)
 			{
 				FillCircle(g, Brushes.Black, x, y, 13);

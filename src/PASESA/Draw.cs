@@ -204,7 +204,7 @@ namespace PASESA
                 rectF.X = (float)((rectName.X + rectName.Width) * widthRatio);
                 // The value area starts just right of the name tab, scaled like the panel. Its
                 // width is the measured name plus 10 px of padding.
-                rectF.Width = (float)(graphics.MeasureString(curr_view.GetUserName, fontBack).Width + 10);
+                rectF.Width = graphics.MeasureString(curr_view.GetUserName, fontBack).Width + 10;
 
                 GraphicsValue(graphics, rectF, curr_view.GetUserName, false);
             }

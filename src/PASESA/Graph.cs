@@ -334,11 +334,11 @@ namespace PASESA
                 int countY = maxRange / rangeColAdb - minRange / rangeColAdb;
                 // This works out to the pixel size of one unit step: height / (count*10) * 10 =
                 // height / count.
-                float rangeRatioY = (float)(rectF.Height / (countY * rangeColAdb) * 10);
+                float rangeRatioY = rectF.Height / (countY * rangeColAdb) * 10;
                 RangeYPainting(graphics, countY, rangeRatioY, maxRange, true, true);
 
                 countY = GetPeriod();
-                rangeRatioY = (float)(rectF.Width / (countY * rangeColAdb) * 10);
+                rangeRatioY = rectF.Width / (countY * rangeColAdb) * 10;
                 RangeXPainting(graphics, countY, rangeRatioY);
             }
             else
@@ -355,7 +355,7 @@ namespace PASESA
 
                     // Wave labels use steps of 100 units, which gives 75 steps for 0..7500.
                     countY = (maxRange / 100 - minRange / 100);
-                    rangeRatioY = (float)(rectF.Height / countY);
+                    rangeRatioY = rectF.Height / countY;
                     isZero = false;
                 }
                 else
@@ -381,10 +381,10 @@ namespace PASESA
                     countY = GetRangeRowRight();
 
                     // 目盛幅を計算
-                    rangeRatioY = (float)(rectF.Height / countY);
+                    rangeRatioY = rectF.Height / countY;
                     if (graphType == GRAPH_TYPE.Speed)
                     {
-                        rangeRatioY = (float)(rectF.Height / countY);
+                        rangeRatioY = rectF.Height / countY;
                     }
 
                     RangeYPainting(graphics, countY, rangeRatioY, GetRangeMaxRight(), isZero, false);
@@ -403,7 +403,7 @@ namespace PASESA
                 countY = GetRangeCol(maxTime) / rangeColAdb;
 
                 // 目盛幅を計算
-                rangeRatioY = (float)(rectF.Width / (countY * rangeColAdb) * 10);
+                rangeRatioY = rectF.Width / (countY * rangeColAdb) * 10;
 
                 RangeXPainting(graphics, countY, rangeRatioY);
             }
@@ -1666,7 +1666,7 @@ namespace PASESA
         private float GetRangeUnit()
         {
             // The pixel height of 10 rows. Example: 600 px over 300 rows gives 20.
-            return (float)(rectF.Height / GetRangeRow() * 10);
+            return rectF.Height / GetRangeRow() * 10;
         }
 
         /// <summary>

@@ -417,7 +417,7 @@ namespace PASESA
                 baseRectFResult = new RectangleF(200, 30, 2200, 900);  // グラフの表示領域
 
                 // 2560 / 770 ≈ 3.325, so the font becomes about 47.4 px.
-                float ratio = (float)newWidth / 770;
+                float ratio = newWidth / 770;
 
                 font = 14.25F * (ratio);
 

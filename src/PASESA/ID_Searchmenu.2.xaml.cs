@@ -404,7 +404,7 @@ namespace PASESA
 			// each touch-up removes it.
 			listview.TouchUp				-= Button_TouchUp;
 
-			e.TouchDevice.Capture( (ListView) null );
+			e.TouchDevice.Capture( null );
 
 			RoutedEventArgs routedEvent		= new RoutedEventArgs( ListView.SelectedEvent );
 			// The Selected event is raised on the list itself, after the capture is released.

@@ -307,7 +307,7 @@ namespace PASESA
             {
                 try
                 {
-                    if (resultData[(int)no].StandardData.Status == (ushort)1)
+                    if (resultData[(int)no].StandardData.Status == 1)
                     {
                         return (AVE_2000PLUS_Data)DeepCopySupport.DeepCopy(resultData[(int)no]);
                     }
@@ -328,7 +328,7 @@ namespace PASESA
             {
                 try
                 {
-                    if (resultData[(int)no].StandardData.Status == (ushort)2)
+                    if (resultData[(int)no].StandardData.Status == 2)
                     {
                         return (AVE_2000PLUS_Data)DeepCopySupport.DeepCopy(resultData[(int)no]);
                     }

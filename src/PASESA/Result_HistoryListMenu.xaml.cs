@@ -33,7 +33,7 @@ namespace PASESA
             base.Init();
 
 
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 if (groupPageList.rootSelectCurrViewData.curr_DeviceSetting != null)
                 {
@@ -48,7 +48,7 @@ namespace PASESA
                         History_Button.Visibility = Visibility.Visible;
                     }
                 }
-            }));
+            });
         }
 
         private void ID_Button_Click(object sender, RoutedEventArgs e)
@@ -283,7 +283,7 @@ namespace PASESA
         {
             while (d != null)
             {
-                d = System.Windows.Media.VisualTreeHelper.GetParent(d) as DependencyObject;
+                d = System.Windows.Media.VisualTreeHelper.GetParent(d);
                 if (d is T)
                 {
                     return d as T;

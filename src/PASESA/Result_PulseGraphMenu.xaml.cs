@@ -166,7 +166,7 @@ namespace PASESA
 
             // Button visibility must be set on the UI thread. In guest mode Trend collapses and
             // frees its space, while History only hides, so the layout keeps its slot.
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 if (groupPageList.rootSelectCurrViewData.curr_DeviceSetting != null)
                 {
@@ -181,7 +181,7 @@ namespace PASESA
                         History_Button.Visibility = Visibility.Visible;
                     }
                 }
-            }));
+            });
 
             if (groupPageList != null)
             {

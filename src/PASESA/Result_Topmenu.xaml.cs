@@ -153,7 +153,7 @@ namespace PASESA
 
             // Runs on the UI thread. In guest mode Trend collapses and History stays hidden but
             // keeps its space; without device settings the visibility is left unchanged.
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
            {
                if (groupPageList.rootSelectCurrViewData.curr_DeviceSetting != null)
                {
@@ -168,7 +168,7 @@ namespace PASESA
                        History_Button.Visibility = Visibility.Visible;
                    }
                }
-           }));
+           });
         }
 
     }

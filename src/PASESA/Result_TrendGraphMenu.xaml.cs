@@ -175,7 +175,7 @@ namespace PASESA
 
             // UI-thread update of the buttons. In guest mode Trend is collapsed and History is
             // hidden, so History keeps its slot.
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
            {
                if (groupPageList.rootSelectCurrViewData.curr_DeviceSetting != null)
                {
@@ -190,7 +190,7 @@ namespace PASESA
                        History_Button.Visibility = Visibility.Visible;
                    }
                }
-           }));
+           });
 
             if (groupPageList != null)
             {

@@ -263,7 +263,7 @@ namespace PASESA
 			int gainY = (int)(7 * dif2.LogPixelH);
 			// Half a cell width, so values centre horizontally in their cell; gainY centres them 7
 			// units below the row top.
-			int gainX = (int)(width / 2);
+			int gainX = width / 2;
 
 			sf.LineAlignment = StringAlignment.Center;
 			sf.Alignment = StringAlignment.Center;

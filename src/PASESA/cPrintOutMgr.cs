@@ -785,7 +785,7 @@ namespace PASESA {
             PdfSharp.Drawing.XPen thinPen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(System.Drawing.Color.Black.ToArgb()), tPenW);
             PdfSharp.Drawing.XStringFormat sf = new PdfSharp.Drawing.XStringFormat();
             float fontsize = (float)(4 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont f = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+            PdfSharp.Drawing.XFont f = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
             int px;
             int py;
             int bw;
@@ -809,7 +809,7 @@ namespace PASESA {
             if (this.PASESA_ViewModel.HospitalName.Length != 0)
             {
                 fontsize = (float)(4 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont fontB = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Bold, xPdfFontOptions);
+                PdfSharp.Drawing.XFont fontB = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Bold, xPdfFontOptions);
 
                 g.DrawString(this.PASESA_ViewModel.HospitalName, fontB, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
             }
@@ -817,7 +817,7 @@ namespace PASESA {
             {
                 flgNoneTitle = false;
                 fontsize = (float)(4 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont font = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+                PdfSharp.Drawing.XFont font = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
 
                 str = string.Format("{0}{1}", this.PASESA_ViewModel.DepartmentName, this.PASESA_ViewModel.DoctorName);
                 y = py + (int)(13.5 * dif2.LogPixelH);
@@ -897,7 +897,7 @@ namespace PASESA {
             }
 
             fontsize = (float)(4 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont fontU = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Underline, xPdfFontOptions);
+            PdfSharp.Drawing.XFont fontU = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Underline, xPdfFontOptions);
 
             str = string.Format("氏名：{0}様", this.PASESA_ViewModel.GetUserName);
             g.DrawString(str, fontU, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
@@ -975,7 +975,7 @@ namespace PASESA {
             sf.LineAlignment = PdfSharp.Drawing.XLineAlignment.Center;
             sf.Alignment = PdfSharp.Drawing.XStringAlignment.Center;
             fontsize = (float)(6 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont font2 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+            PdfSharp.Drawing.XFont font2 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
             g.DrawString(this.PASESA_ViewModel.SystolicBloodPressureString, font2, PdfSharp.Drawing.XBrushes.Black, Area[0, 0].X + vx, Area[0, 0].Y + vy, sf);
             g.DrawString(this.PASESA_ViewModel.DiastolicPressureString, font2, PdfSharp.Drawing.XBrushes.Black, Area[1, 0].X + vx, Area[1, 0].Y + vy, sf);
             g.DrawString(this.PASESA_ViewModel.PulseString, font2, PdfSharp.Drawing.XBrushes.Black, Area[0, 1].X + vx, Area[0, 1].Y + vy, sf);
@@ -987,7 +987,7 @@ namespace PASESA {
             vx = (int)(8 * dif2.LogPixelW);
             sf.Alignment = PdfSharp.Drawing.XStringAlignment.Near;
             fontsize = (float)(4 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont font3 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+            PdfSharp.Drawing.XFont font3 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
             str = string.Format("({0})  mmHg", this.PASESA_ViewModel.SystolicBloodPressurePrevString);
             g.DrawString(str, font3, PdfSharp.Drawing.XBrushes.Black, Area[0, 0].X + vx, Area[0, 0].Y + vy, sf);
 
@@ -1042,7 +1042,7 @@ namespace PASESA {
             // font4 takes the size last stored in fontsize, which is 4 units from the
             // previous-value font. Moving code that changes fontsize above this line changes the
             // label size.
-            PdfSharp.Drawing.XFont font4 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Bold, xPdfFontOptions);
+            PdfSharp.Drawing.XFont font4 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Bold, xPdfFontOptions);
             for (int ix = 0; ix < 3; ix++)
             {
                 for (int iy = 0; iy < 2; iy++)
@@ -1053,16 +1053,16 @@ namespace PASESA {
                     // With a brush and no pen, DrawRectangle fills the rectangle, matching
                     // FillRectangle in PrintOut.
                     g.DrawRectangle(brush1, rect);
-                    g.DrawString(label[iy, ix], font4, brush2, (double)(float)(Area[iy, ix].X + vx + 1 * dif2.LogPixelW),
-                        (double)(float)(Area[iy, ix].Y + vy + 4 * dif2.LogPixelH), sf);
+                    g.DrawString(label[iy, ix], font4, brush2, (float)(Area[iy, ix].X + vx + 1 * dif2.LogPixelW),
+                        (float)(Area[iy, ix].Y + vy + 4 * dif2.LogPixelH), sf);
 
                     //波形記号の表示
                     //医師用ではないとき
                     if (Kind == _Kind.Normal)
                     {
                         PdfSharp.Drawing.XSolidBrush brush3 = new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(WaveColor[iy, ix].ToArgb()));
-                        g.DrawString(WaveMark[iy, ix], f, brush3, (double)(float)(Area[iy, ix].X + vx + 33 * dif2.LogPixelW),
-                            (double)(float)(Area[iy, ix].Y + vy + 4 * dif2.LogPixelH), sf);
+                        g.DrawString(WaveMark[iy, ix], f, brush3, (float)(Area[iy, ix].X + vx + 33 * dif2.LogPixelW),
+                            (float)(Area[iy, ix].Y + vy + 4 * dif2.LogPixelH), sf);
                     }
                 }
             }
@@ -1081,7 +1081,7 @@ namespace PASESA {
             y = Area[0, 3].Y + (int)(7 * dif2.LogPixelH);
 
             fontsize = (float)(3 * dif2.LogPixelH);
-            PdfSharp.Drawing.XFont fontNOTE = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+            PdfSharp.Drawing.XFont fontNOTE = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
             g.DrawString("※カッコ内は前回測定結果です※", fontNOTE, PdfSharp.Drawing.XBrushes.Black, x, y, sf);
 
 
@@ -1128,7 +1128,7 @@ namespace PASESA {
                 g.DrawLine(colorPen2, lx, y, lx2, y);
 
                 fontsize = (float)(3 * dif2.LogPixelH);
-                PdfSharp.Drawing.XFont font7 = new PdfSharp.Drawing.XFont("Arial Unicode MS", (double)fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
+                PdfSharp.Drawing.XFont font7 = new PdfSharp.Drawing.XFont("Arial Unicode MS", fontsize, PdfSharp.Drawing.XFontStyleEx.Regular, xPdfFontOptions);
                 x = px + (int)(131 * dif2.LogPixelW);
                 y = py + (int)(254 * dif2.LogPixelH);
                 str = "株式会社エグザンプル Example Instruments Co.";
@@ -1394,7 +1394,7 @@ namespace PASESA {
             Pen thinPen = new Pen(Brushes.Black, tPenW);
             float sx = (float)st.X;
             float sy = (float)st.Y;
-            float sey = (float)(st.Y + h);
+            float sey = st.Y + h;
             float dx = (float)(2.7f * dif2.LogPixelW);
             for (int i = 0; i < 30; ++i)
             {
