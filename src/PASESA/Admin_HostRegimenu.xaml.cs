@@ -145,10 +145,7 @@ namespace PASESA
                     if (SettingLoader.SettingLoader_DeviceSetting.Save(SettingLoader.SettingLoader_Base.CAKEY, "DeviceSetting.bin", this.groupPageList.rootSelectCurrViewData.curr_DeviceSetting) == true)
                     {
                         string errStr = string.Format("上記の設定で反映されます。アプリケーションを終了します。");
-                        string Operator = "確認";
-                        string ErrCode = errStr;
-
-                        WpfMessageBox.Show(Operator, ErrCode, MessageBoxButton.OK, MessageBoxImage.Warning);
+                        WpfMessageBox.Show("確認", errStr, MessageBoxButton.OK, MessageBoxImage.Warning);
                         // The app shuts down after the save, and the message tells the user the
                         // settings apply from the next start.
                         groupPageList.Dispose();

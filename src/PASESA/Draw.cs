@@ -197,9 +197,7 @@ namespace PASESA
 
                 graphics.FillRectangle(brushBack, rectF);
 
-                string str = "名前";
-
-                GraphicsTitle(graphics, rectName, str);
+                GraphicsTitle(graphics, rectName, "名前");
 
                 rectF.X = (float)((rectName.X + rectName.Width) * widthRatio);
                 // The value area starts just right of the name tab, scaled like the panel. Its

@@ -678,8 +678,7 @@ namespace PASESA
                         if (graphType == GRAPH_TYPE.Wave)
                         {
                             drawString = (cnt / 10f).ToString("F1");
-                            Size dstr = TextRenderer.MeasureText(graphics, drawString, font);
-                            rectFRange.Width = dstr.Width;
+                            rectFRange.Width = TextRenderer.MeasureText(graphics, drawString, font).Width;
                         }
                     }
 
@@ -1581,14 +1580,13 @@ namespace PASESA
         /// <returns>計算結果</returns>
         public RectangleF CalcRectF(RectangleF rectF)
         {
-            RectangleF rangeRangeF = new RectangleF
+            return new RectangleF
             {
                 X = (float)(rectF.X * ratioWidth),
                 Y = (float)(rectF.Y * ratioHeight),
                 Width = (float)(rectF.Width * ratioWidth),
                 Height = (float)(rectF.Height * ratioHeight),
             };
-            return rangeRangeF;
         }
 
         /// <summary>

@@ -627,8 +627,7 @@ namespace PASESA
             // When printing, no graph title is drawn.
             if (isPrinting)
             {
-                float raito = fontSize * 1.2F;
-                font = new Font("MS UI Gothic", raito, GraphicsUnit.Pixel);
+                font = new Font("MS UI Gothic", fontSize * 1.2F, GraphicsUnit.Pixel);
                 TextRenderer.MeasureText(graphics, "■", font);
                 font.Dispose();
                 font = null;

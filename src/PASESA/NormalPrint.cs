@@ -269,8 +269,7 @@ namespace PASESA
                 xmlDoc = XDocument.Load(ms);
             }
 
-            MethodInfo[] math = src.getMethodInfoVariable();
-            foreach (var temp in math)
+            foreach (var temp in src.getMethodInfoVariable())
             {
                 try
                 {

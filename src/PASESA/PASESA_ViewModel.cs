@@ -1582,8 +1582,7 @@ namespace PASESA
 				{
 					if (oneid.idData != null)
 					{
-						IList<ID_Data> ids = oneid.idData;
-						foreach (var onedata in ids)
+						foreach (var onedata in oneid.idData)
 						{
 							// Only records with status 1 are listed. Skipped records do not count
 							// toward the limit.
@@ -1637,8 +1636,7 @@ namespace PASESA
 				{
 					if (oneid.idData != null)
 					{
-						IList<ID_Data> ids = oneid.idData;
-						foreach (var onedata in ids)
+						foreach (var onedata in oneid.idData)
 						{
 							// Only an 8-character key in yyyyMMdd form filters anything. With any
 							// other length, nothing is added to the list.
@@ -1746,8 +1744,7 @@ namespace PASESA
 				{
 					if (oneid.idData != null)
 					{
-						IList<ID_Data> ids = oneid.idData;
-						foreach (var onedata in ids)
+						foreach (var onedata in oneid.idData)
 						{
 							if( srcOpIdentifiNo==onedata.OpIdentifiNo)
 							{
@@ -1798,8 +1795,7 @@ namespace PASESA
 				{
 					if (oneid.idData != null)
 					{
-						IList<ID_Data> ids = oneid.idData;
-						foreach (var onedata in ids)
+						foreach (var onedata in oneid.idData)
 						{
 							if (srcOpIdentifiLabel == onedata.OpIdentifiLabel)
 							{
@@ -1849,8 +1845,7 @@ namespace PASESA
 				{
 					if (oneid.idData != null)
 					{
-						IList<ID_Data> ids = oneid.idData;
-						foreach (var onedata in ids)
+						foreach (var onedata in oneid.idData)
 						{
 							if ( onedata.ServerPrimaryKey == ServerPrimaryKey)
 							{

@@ -78,8 +78,7 @@ namespace PASESA
             {
                 if (ave_2000plus_Data.StandardData != null)
                 {
-                    UserResult_Data NewBaseData = new UserResult_Data( ave_2000plus_Data, srcBirthday);
-                    DataBase.Add(NewBaseData);
+                    DataBase.Add(new UserResult_Data( ave_2000plus_Data, srcBirthday));
                 }
             }
             
@@ -108,8 +107,7 @@ namespace PASESA
                 {
                     if (nA.data.StandardData.Status == 1)
                     {
-                        UserResult_Data instance = nA;
-                        DataListViewReverse.Add(instance);
+                        DataListViewReverse.Add(nA);
                     }
                 }
             }
@@ -193,26 +191,22 @@ namespace PASESA
                         {
                             if (CurrPastSec == 0)
                             {
-                                UserResult_Data instance = nA;
-                                DataLast.Add(instance);
+                                DataLast.Add(nA);
                             }
                             else if (nA.data.StandardData._Sec >= CurrPastSec)
                             {
-                                UserResult_Data instance = nA;
-                                DataLast.Add(instance);
+                                DataLast.Add(nA);
                             }
                         }
                         else if (nA.data.StandardData._Sec <= CurrSelectSec)
                         {
                             if (CurrPastSec == 0)
                             {
-                                UserResult_Data instance = nA;
-                                DataLast.Add(instance);
+                                DataLast.Add(nA);
                             }
                             else if (nA.data.StandardData._Sec >= CurrPastSec)
                             {
-                                UserResult_Data instance = nA;
-                                DataLast.Add(instance);
+                                DataLast.Add(nA);
                             }
                         }
                     }
@@ -272,26 +266,22 @@ namespace PASESA
                         {
                             if (past_sec == 0)
                             {
-                                UserResult_Data instance = nA;
-                                DataBaseLastTemp.Add(instance);
+                                DataBaseLastTemp.Add(nA);
                             }
                             else if (nA.data.StandardData._Sec >= past_sec)
                             {
-                                UserResult_Data instance = nA;
-                                DataBaseLastTemp.Add(instance);
+                                DataBaseLastTemp.Add(nA);
                             }
                         }
                         else if (nA.data.StandardData._Sec <= select_sec)
                         {
                             if (past_sec == 0)
                             {
-                                UserResult_Data instance = nA;
-                                DataBaseLastTemp.Add(instance);
+                                DataBaseLastTemp.Add(nA);
                             }
                             else if (nA.data.StandardData._Sec >= past_sec)
                             {
-                                UserResult_Data instance = nA;
-                                DataBaseLastTemp.Add(instance);
+                                DataBaseLastTemp.Add(nA);
                             }
                         }
                     }
