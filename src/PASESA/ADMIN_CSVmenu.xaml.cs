@@ -107,7 +107,7 @@ namespace PASESA
                 Support.CreateDir("CSV");
                 // Resume position shared across files: index into the selected items and index
                 // into that person's result list.
-                int maxid = 0, maxdata =0;
+                int userIndex = 0, dataIndex =0;
                 // Each pass writes one file; CreateFile returns false when the row limit is
                 // reached and true once every selected item is done.
                 while (true)
@@ -115,7 +115,7 @@ namespace PASESA
                     // All files of one export share the same timestamp and differ only in the
                     // four-digit number, e.g. 2024_05_01_09_30_00_0002.csv.
                     fileName = String.Format(@"C:\PASESA3\CSV\{0}_{1}.csv", n.ToString("yyyy_MM_dd_HH_mm_ss"), fileNo.ToString("0000"));
-                    ret = CreateFile(fileName, max, wp, ref maxid, ref maxdata);
+                    ret = CreateFile(fileName, max, wp, ref userIndex, ref dataIndex);
                     fileNo++;
                     if (ret == true)
                         break;
@@ -211,17 +211,17 @@ namespace PASESA
                         // The name is quoted, so a comma or quote in it keeps the columns.
                         string name = "\"" + data.UserName.Replace("\"", "\"\"") + "\"";
                         string regsec = td.ToString("yyyy/MM/dd HH:mm");
-                        ushort dispVium = r.StandardData.SystolicBloodPressure;   //最高血圧
-                        ushort dispVib = r.StandardData.DiastolicPressure;   //最低血圧
-                        ushort dispVitM = r.StandardData.Pulse;    //脈拍
-                        ushort dispVias = r.StandardData.Avi;        //avi
-                        ushort dispVibs = r.StandardData.Api;    //api
+                        ushort dispSystolic = r.StandardData.SystolicBloodPressure;   //最高血圧
+                        ushort dispDiastolic = r.StandardData.DiastolicPressure;   //最低血圧
+                        ushort dispPulse = r.StandardData.Pulse;    //脈拍
+                        ushort dispAvi = r.StandardData.Avi;        //avi
+                        ushort dispApi = r.StandardData.Api;    //api
 
 
                         short dispVasc = r.StandardData.CalcVascularAge(age.ToString(), r.StandardData.SystolicBloodPressure.ToString(), r.StandardData.Avi.ToString());
 
                         string s = string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12}", id, opIdentifiNo, name, gender,
-                            age, bday, regsec, dispVium, dispVib, dispVitM, dispVias, dispVibs, dispVasc);
+                            age, bday, regsec, dispSystolic, dispDiastolic, dispPulse, dispAvi, dispApi, dispVasc);
 
                         sw.WriteLine(s);
 

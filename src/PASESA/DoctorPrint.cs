@@ -148,9 +148,9 @@ namespace PASESA
 
         private void CreateAviGraphImage(PASESA_ViewModel src)
         {
-            Bitmap imagePath = Properties.Resources.AVIlevel2;
+            Bitmap img = Properties.Resources.AVIlevel2;
 
-            Graphics g = Graphics.FromImage(imagePath);
+            Graphics g = Graphics.FromImage(img);
 
             float scale = 6.61f;
 
@@ -186,15 +186,15 @@ namespace PASESA
 
             // The file name is fixed, so each call overwrites the image from the previous one.
             string filepath = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "AVIlevel.png");
-            imagePath.Save(filepath, System.Drawing.Imaging.ImageFormat.Png);
-            imagePath.Dispose();
+            img.Save(filepath, System.Drawing.Imaging.ImageFormat.Png);
+            img.Dispose();
         }
 
         private void CreateApiGraphImage(PASESA_ViewModel src)
         {
-            Bitmap imagePath = Properties.Resources.APIlevel2;
+            Bitmap img = Properties.Resources.APIlevel2;
 
-            Graphics g = Graphics.FromImage(imagePath);
+            Graphics g = Graphics.FromImage(img);
 
             float scale = 6.61f;
 
@@ -219,8 +219,8 @@ namespace PASESA
             g.Dispose();
 
             string filepath = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "APIlevel.png");
-            imagePath.Save(filepath, System.Drawing.Imaging.ImageFormat.Png);
-            imagePath.Dispose();
+            img.Save(filepath, System.Drawing.Imaging.ImageFormat.Png);
+            img.Dispose();
         }
 
         private void FillCircle(Graphics g, Brush brush, float x, float y, float r)
@@ -302,13 +302,13 @@ namespace PASESA
 
                         g.Dispose();
 
-                        XRect rtDest = new XRect(0, 0, width, height);
-                        XRect rtSrc = new XRect(0, 0,
+                        XRect rtSrc = new XRect(0, 0, width, height);
+                        XRect rtDest = new XRect(0, 0,
                                                         (int)page.Width.Point,
                                                         (int)page.Height.Point);
                         // The whole 992 × 1403 bitmap is scaled into a rectangle of the page's
                         // width and height in points.
-                        xg.DrawImage(cPrintOutMgr.ToXImage(bitmap), rtSrc, rtDest, XGraphicsUnit.Point);
+                        xg.DrawImage(cPrintOutMgr.ToXImage(bitmap), rtDest, rtSrc, XGraphicsUnit.Point);
                         bitmap.Dispose();
                     }
                     // The directory string is joined to the file name without a separator, so it

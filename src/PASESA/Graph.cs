@@ -258,13 +258,13 @@ namespace PASESA
         /// <param name="graphType">グラフの種類</param>
         /// <param name="period">期間</param>
         /// <param name="rectF">グラフエリア</param>
-        /// <param name="list">処理結果</param>
-        public void DrawGraph(Graphics graphics, GRAPH_TYPE graphType, PERIOD period, RectangleF rectF, PASESA_ViewModel list)
+        /// <param name="resultData">処理結果</param>
+        public void DrawGraph(Graphics graphics, GRAPH_TYPE graphType, PERIOD period, RectangleF rectF, PASESA_ViewModel resultData)
         {
             this.graphType = graphType;
             this.period = period;
             this.rectF = rectF;
-            pasesa_currview = list;
+            pasesa_currview = resultData;
 
             try
             {

@@ -579,8 +579,8 @@ namespace PASESA
             // 各グラフの単位
             drawRangeUnit(graphics, grp, fontSize, isPrinting);
             // 各グラフの説明欄
-            float raito2 = grp.Report ? 1.4F : 0.9F;
-            drawExplain(graphics, grp, fontSize * raito2, (float)raito);
+            float fontScale = grp.Report ? 1.4F : 0.9F;
+            drawExplain(graphics, grp, fontSize * fontScale, (float)raito);
 
 
         }
@@ -642,8 +642,8 @@ namespace PASESA
 
             Graph bs = new Graph();
 
-            float raito2 = isPrinting ? 1.4F : 0.9F;
-            font = new Font("MS UI Gothic", fontSize * raito2, GraphicsUnit.Pixel);
+            float fontScale = isPrinting ? 1.4F : 0.9F;
+            font = new Font("MS UI Gothic", fontSize * fontScale, GraphicsUnit.Pixel);
 
             // Unit labels are black in reports and blue on screen.
             SolidBrush brush = new SolidBrush(grp.Report ? Color.Black : Color.Blue);
@@ -760,11 +760,11 @@ namespace PASESA
                     float lineY = minY2 + targetSize.Height / 2;
                     // The shared wave pen is widened only for the legend sample and then restored,
                     // so the graph lines keep their width.
-                    float pen = grp.penWave.Width;
+                    float strokeWidth = grp.penWave.Width;
                     grp.penWave.Width = 1.75f * raito;
                     graphics.DrawLine(grp.penWave, minX * (float)rateWidth, lineY * (float)rateHeight, (minX + width) * (float)rateWidth, lineY * (float)rateHeight);
                     graphics.DrawString(targetStr, font, brush, (minX + width + spaceExp) * (float)rateWidth, minY2 * (float)rateHeight);
-                    grp.penWave.Width = pen;
+                    grp.penWave.Width = strokeWidth;
                     if (graphType == GRAPH_TYPE.Main || graphType == GRAPH_TYPE.Speed)
                     {
                         minY2 += targetSize.Height;

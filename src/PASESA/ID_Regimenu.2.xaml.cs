@@ -290,7 +290,7 @@ namespace PASESA
 				// 受診番号は値しかいれない
 				ulong	no			= 0;
 
-				string	dataNo		= "";
+				string	label		= "";
 
 				// The result is ignored: empty or non-numeric text leaves no at 0.
 				ulong.TryParse( id_no.TextBoxNo_No.Text, out no );
@@ -304,7 +304,7 @@ namespace PASESA
 						 groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey != 0 )
 					{
 						if ( groupPageList.rootID_DataOwner.DataCon.EditSave( groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey,
-																			  sex, birthday, name, no, dataNo ) == true )
+																			  sex, birthday, name, no, label ) == true )
 						{
 							// After an edit the list is rebuilt, and the record is found again by
 							// name, birthday and sex. The first match in the limited view is saved,
@@ -340,7 +340,7 @@ namespace PASESA
 					else
 					{
 						// ユーザ登録の行う
-						var result = groupPageList.rootID_DataOwner.DataCon.AddUserSave( sex, birthday, name, no, dataNo );
+						var result = groupPageList.rootID_DataOwner.DataCon.AddUserSave( sex, birthday, name, no, label );
 
 						// 0 is success and -2 is the registration limit. Every other result shows
 						// the same-information message.

@@ -213,18 +213,18 @@ namespace PASESA
                     return;
                 }
                 birthday += string.Format("{0:D2}", _Num);
-                ulong id = 0;
-                string no = "";
+                ulong no = 0;
+                string label = "";
                 // The number is optional. When the text is empty or not numeric, TryParse leaves
-                // id at 0.
-                ulong.TryParse(this.id_no.TextBoxNo_No.Text, out id);
+                // no at 0.
+                ulong.TryParse(this.id_no.TextBoxNo_No.Text, out no);
 
                 if (this.groupPageList != null && this.groupPageList.rootSelectCurrViewData != null)
                 {
                     if (this.groupPageList.rootSelectCurrViewData.ID_Data != null &&
                         this.groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey != 0 )
                     {
-                        if (this.groupPageList.rootID_DataOwner.DataCon.EditSave(this.groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey, sex, birthday, name, id, no))
+                        if (this.groupPageList.rootID_DataOwner.DataCon.EditSave(this.groupPageList.rootSelectCurrViewData.ID_Data.ServerPrimaryKey, sex, birthday, name, no, label))
                         {
                             // The view is rebuilt from Datas, capped at list_limit. The entry is
                             // then found again by name, birthday and sex, and the first match is
@@ -255,7 +255,7 @@ namespace PASESA
                     // AddUserSave returns 0 when the user is added and -2 when the registration
                     // limit is reached. Every other nonzero result is reported with the duplicate
                     // message.
-                    int add_rst = this.groupPageList.rootID_DataOwner.DataCon.AddUserSave(sex, birthday, name, id, no);
+                    int add_rst = this.groupPageList.rootID_DataOwner.DataCon.AddUserSave(sex, birthday, name, no, label);
                     if (add_rst == 0)
                     {
                         this.groupPageList.rootSelectCurrViewData.Clear();

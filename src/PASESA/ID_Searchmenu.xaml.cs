@@ -210,33 +210,33 @@ namespace PASESA
                     // Each part that cannot be parsed is replaced by spaces of the same width, so
                     // positions stay fixed. Year 1990 alone gives "1990    ", and month 5 alone
                     // gives "    05  ".
-                    string str1 = "";
-                    int tmp;
-                    int tmp1;
-                    int tmp2;
-                    if (Int32.TryParse(this.id_birthday.TextBoxBirthday_Year.Text, out tmp) == true)
+                    string born = "";
+                    int year;
+                    int month;
+                    int day;
+                    if (Int32.TryParse(this.id_birthday.TextBoxBirthday_Year.Text, out year) == true)
                     {
-                        str1 += string.Format("{0:D4}", tmp);
+                        born += string.Format("{0:D4}", year);
                     }
                     else
                     {
-                        str1 += "    ";
+                        born += "    ";
                     }
-                    if (Int32.TryParse(this.id_birthday.TextBoxBirthday_Month.Text, out tmp1) == true)
+                    if (Int32.TryParse(this.id_birthday.TextBoxBirthday_Month.Text, out month) == true)
                     {
-                        str1 += string.Format("{0:D2}", tmp1);
-                    }
-                    else
-                    {
-                        str1 += "  ";
-                    }
-                    if (Int32.TryParse(this.id_birthday.TextBoxBirthday_Day.Text, out tmp2) == true)
-                    {
-                        str1 += string.Format("{0:D2}", tmp2);
+                        born += string.Format("{0:D2}", month);
                     }
                     else
                     {
-                        str1 += "  ";
+                        born += "  ";
+                    }
+                    if (Int32.TryParse(this.id_birthday.TextBoxBirthday_Day.Text, out day) == true)
+                    {
+                        born += string.Format("{0:D2}", day);
+                    }
+                    else
+                    {
+                        born += "  ";
                     }
                     // A year of 1 to 3 digits on its own does not count as a condition. With no
                     // condition, the user is told the filter is cleared and the whole list is shown
@@ -245,7 +245,7 @@ namespace PASESA
                         this.id_birthday.TextBoxBirthday_Month.Text.Length >= 1 ||
                         this.id_birthday.TextBoxBirthday_Day.Text.Length >= 1)
                     {
-                        this.groupPageList.rootSelectCurrViewData.GetFindBirthdayLimitView(this.groupPageList.rootID_DataOwner.DataCon.Datas, this.groupPageList.list_limit, str1);
+                        this.groupPageList.rootSelectCurrViewData.GetFindBirthdayLimitView(this.groupPageList.rootID_DataOwner.DataCon.Datas, this.groupPageList.list_limit, born);
                     }
                     else
                     {

@@ -1642,9 +1642,9 @@ namespace PASESA
 							// other length, nothing is added to the list.
 							if (Birthday.Length==8 )
 							{
-								bool year_NG = false;
-								bool month_NG = false;
-								bool day_NG = false;
+								bool year_OK = false;
+								bool month_OK = false;
+								bool day_OK = false;
 								Int32 setYear;
 								bool setYearRes = Int32.TryParse(Birthday.Substring(0, 4), out setYear);
 								Int32 setMonth;
@@ -1660,39 +1660,39 @@ namespace PASESA
 								}
 								if (Int32.Parse(onedata.Birthday.Substring(0, 4)) == setYear)
 								{
-									year_NG= true;
+									year_OK= true;
 								}
 								if (Int32.Parse(onedata.Birthday.Substring(4, 2)) == setMonth)
 								{
-									month_NG = true;
+									month_OK = true;
 								}
 								if (Int32.Parse(onedata.Birthday.Substring(6, 2)) == setDay)
 								{
-									day_NG = true;
+									day_OK = true;
 								}
 								// A key part that does not parse as a number still sets its flag,
 								// so it matches every record. With letters in the day field, every
 								// record of that year and month is found.
 								if(setYearRes==false )
 								{
-									year_NG = true;
+									year_OK = true;
 								}
 								if (setMonthRes == false)
 								{
-									month_NG = true;
+									month_OK = true;
 								}
 								if (setDayRes == false)
 								{
-									day_NG = true;
+									day_OK = true;
 								}
 								// Each flag is true when its part of the key matches. A record is
 								// listed only when year, month and day all match and its status is
 								// 1.
-								if (year_NG)
+								if (year_OK)
 								{
-									if (month_NG)
+									if (month_OK)
 									{
-										if (day_NG)
+										if (day_OK)
 										{
 											if (onedata.Status == 1)
 											{

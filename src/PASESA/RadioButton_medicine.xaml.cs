@@ -11,10 +11,10 @@ namespace PASESA
         public RadioButton_medicine()
         {
             InitializeComponent();
-            // The first option is preselected, so GetIsMan is true until the other is chosen.
+            // The first option is preselected, so GetIsMaru is true until the other is chosen.
             RadioButton_medicine_maru.IsChecked = true;
         }
-        public bool GetIsMan()
+        public bool GetIsMaru()
         {
             // IsChecked is nullable, and null counts as not selected.
             bool? check = RadioButton_medicine_maru.IsChecked;
@@ -24,7 +24,7 @@ namespace PASESA
             }
             return false;
         }
-        public bool GetIsWoman()
+        public bool GetIsBatu()
         {
             bool? check = RadioButton_medicine_batu.IsChecked;
             if( check == true)

@@ -239,10 +239,10 @@ namespace PASESA
 
 
 
-            System.Windows.Controls.ListView button = (System.Windows.Controls.ListView)sender;
+            System.Windows.Controls.ListView listView = (System.Windows.Controls.ListView)sender;
             // Added on every touch-down and removed in Button_TouchUp, so each down is paired with
             // one up.
-            button.TouchUp += new EventHandler<TouchEventArgs>(Button_TouchUp);
+            listView.TouchUp += new EventHandler<TouchEventArgs>(Button_TouchUp);
 
             // ドラッグタッチの操作を殺す
             e.Handled = true;
@@ -250,7 +250,7 @@ namespace PASESA
             // The move blocker goes on the nearest ancestor Control, such as the ListView's scroll
             // host, so a drag does not scroll. One left from a tap without a move is taken off
             // first, so they do not pile up.
-            System.Windows.Controls.Control parent = FindParent<System.Windows.Controls.Control>(button);
+            System.Windows.Controls.Control parent = FindParent<System.Windows.Controls.Control>(listView);
             if (parent != null)
             {
                 parent.PreviewTouchMove -= new EventHandler<TouchEventArgs>(control_PreviewTouchMove);
@@ -261,9 +261,9 @@ namespace PASESA
         private void Button_TouchUp(object sender, TouchEventArgs e)
         {
 
-            System.Windows.Controls.ListView button = (System.Windows.Controls.ListView)sender;
+            System.Windows.Controls.ListView listView = (System.Windows.Controls.ListView)sender;
 
-            button.TouchUp -= new EventHandler<TouchEventArgs>(Button_TouchUp);
+            listView.TouchUp -= new EventHandler<TouchEventArgs>(Button_TouchUp);
 
             // The capture taken on touch-down is released before selection is signalled.
             e.TouchDevice.Capture(null);
@@ -271,7 +271,7 @@ namespace PASESA
 
             // Only Selector.SelectedEvent is raised; the selected item itself is not changed here.
             RoutedEventArgs eventArgs = new RoutedEventArgs(System.Windows.Controls.Primitives.Selector.SelectedEvent);
-            button.RaiseEvent(eventArgs);
+            listView.RaiseEvent(eventArgs);
 
             e.Handled = true;
         }

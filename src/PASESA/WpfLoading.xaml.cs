@@ -12,7 +12,7 @@ namespace PASESA
         /// <summary>
         /// A single shared instance, so repeated ExShow calls show only one loading window.
         /// </summary>
-        private static WpfLoading _messageBox;
+        private static WpfLoading _loadingWindow;
 
         public WpfLoading()
         {
@@ -21,14 +21,14 @@ namespace PASESA
 
         public void ExShow()
         {
-            if (_messageBox == null)
+            if (_loadingWindow == null)
             {
-                _messageBox = new WpfLoading();
+                _loadingWindow = new WpfLoading();
             }
 
-            if (_messageBox != null)
+            if (_loadingWindow != null)
             {
-                _messageBox.Show();
+                _loadingWindow.Show();
             }
         }
 
@@ -37,10 +37,10 @@ namespace PASESA
         /// </summary>
         public void ExClose()
         {
-            if (_messageBox != null)
+            if (_loadingWindow != null)
             {
-                _messageBox.Close();
-                _messageBox = null;
+                _loadingWindow.Close();
+                _loadingWindow = null;
             }
         }
     }

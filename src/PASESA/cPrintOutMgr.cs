@@ -517,8 +517,8 @@ namespace PASESA {
                 bmpTrend.Dispose();
                 bmpTrend = null;
 
-                Bitmap bmpBPWave;
-                bmpBPWave = new Bitmap("C:\\PASESA3\\BPlevel.png");
+                Bitmap bmpBPLevel;
+                bmpBPLevel = new Bitmap("C:\\PASESA3\\BPlevel.png");
 
                 // The level chart's box shrinks by 6 units when it moves down by 6, so its bottom
                 // stays at 175 units in both layouts.
@@ -535,11 +535,11 @@ namespace PASESA {
                 }
                 bw = (int)(77 * dif2.LogPixelW);
 
-                srcBP = new Rectangle(0, 0, bmpBPWave.Width, bmpBPWave.Height);
+                srcBP = new Rectangle(0, 0, bmpBPLevel.Width, bmpBPLevel.Height);
                 dstBP = new Rectangle(x, y, bw, bh);
-                g.DrawImage(bmpBPWave, dstBP, srcBP, GraphicsUnit.Pixel);
-                bmpBPWave.Dispose();
-                bmpBPWave = null;
+                g.DrawImage(bmpBPLevel, dstBP, srcBP, GraphicsUnit.Pixel);
+                bmpBPLevel.Dispose();
+                bmpBPLevel = null;
 
                 Bitmap bmpAPILevel;
                 bmpAPILevel = new Bitmap("C:\\PASESA3\\APIlevel.png");
@@ -1160,8 +1160,8 @@ namespace PASESA {
                 bmpTrend.Dispose();
                 bmpTrend = null;
 
-                Bitmap bmpBPWave;
-                bmpBPWave = new Bitmap("C:\\PASESA3\\BPlevel.png");
+                Bitmap bmpBPLevel;
+                bmpBPLevel = new Bitmap("C:\\PASESA3\\BPlevel.png");
 
                 x = px + (int)(6 * dif2.LogPixelW);
                 if (flgNoneTitle)
@@ -1176,11 +1176,11 @@ namespace PASESA {
                 }
                 bw = (int)(77 * dif2.LogPixelW);
 
-                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpBPWave.Width, bmpBPWave.Height);
+                srcBP = new PdfSharp.Drawing.XRect(0, 0, bmpBPLevel.Width, bmpBPLevel.Height);
                 dstBP = new PdfSharp.Drawing.XRect(x, y, bw, bh);
-                g.DrawImage(ToXImage(bmpBPWave), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
-                bmpBPWave.Dispose();
-                bmpBPWave = null;
+                g.DrawImage(ToXImage(bmpBPLevel), dstBP, srcBP, PdfSharp.Drawing.XGraphicsUnit.Point);
+                bmpBPLevel.Dispose();
+                bmpBPLevel = null;
 
 
                 Bitmap bmpAPILevel;
