@@ -192,11 +192,11 @@ namespace PASESA
                 // fields are ignored.
                 if (this.id_no.TextBoxNo_No.Text.Length > 0)
                 {
-                    ulong id = 0;
-                    if (ulong.TryParse(this.id_no.TextBoxNo_No.Text, out id) == true)
+                    ulong no = 0;
+                    if (ulong.TryParse(this.id_no.TextBoxNo_No.Text, out no) == true)
                     {
                         groupPageList.rootSelectCurrViewData.GetFindOpIdentifiNoLimitView(
-                            this.groupPageList.rootID_DataOwner.DataCon.Datas, this.groupPageList.list_limit, id);
+                            this.groupPageList.rootID_DataOwner.DataCon.Datas, this.groupPageList.list_limit, no);
                     }
                     else
                     {
